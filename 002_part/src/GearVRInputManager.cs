@@ -45,19 +45,19 @@ public class GearVRInputManager : MonoBehaviour {
             // hover ray with nothing pressed.
             if (OVRInput.GetDown(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
             {
-                InputManager.DealWithGenericInputRay("GearVR", true, false, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", true, false, false, r, (int)InputManager.ButtonMapping.vrMainTrigger);
             }
             else if (OVRInput.GetUp(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, false, true, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, false, true, r, (int)InputManager.ButtonMapping.vrMainTrigger);
             }
             else if (OVRInput.Get(OVRInput.Button.PrimaryIndexTrigger, OVRInput.Controller.Active))
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, true, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, true, false, r, (int)InputManager.ButtonMapping.vrMainTrigger);
             }
             else
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, false, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, false, false, r, -1);
             }
 
             FingerRotationOnTrackpadUpdate();
@@ -77,19 +77,19 @@ public class GearVRInputManager : MonoBehaviour {
             // Without controllers, the mouse button drives the same events along the head ray.
             if (Input.GetMouseButtonDown(0))
             {
-                InputManager.DealWithGenericInputRay("GearVR", true, false, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", true, false, false, r, (int)InputManager.ButtonMapping.leftClickOrSingleTouch);
             }
             else if (Input.GetMouseButtonUp(0))
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, false, true, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, false, true, r, (int)InputManager.ButtonMapping.leftClickOrSingleTouch);
             }
             else if (Input.GetMouseButton(0))
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, true, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, true, false, r, (int)InputManager.ButtonMapping.leftClickOrSingleTouch);
             }
             else
             {
-                InputManager.DealWithGenericInputRay("GearVR", false, false, false, r);
+                InputManager.DealWithGenericInputRay("GearVR", false, false, false, r, -1);
             }
         }
 

@@ -72,7 +72,7 @@ public class ZalreviaKey : MonoBehaviour
         originalPlace.transform.rotation = transform.rotation;
         originalPlace.transform.localPosition = transform.localPosition;
         
-        InputManager.RegisterClickInputListener(myCollider, downCallback: null, upCallback: KeyPickedByUser, releaseCallback: KeyReleasedByUser, clickCallback: null);
+        InputManager.RegisterClickInputListener(myCollider, clickDownListener: KeyPickedByUser, clickUpListener: KeyReleasedByUser);
 
         if(allowRigidBodyThrow == true)
         {
