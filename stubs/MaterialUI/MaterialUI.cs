@@ -12,14 +12,13 @@ namespace MaterialUI
         bool IsTextValid();
     }
 
-    // An input field with a validation message under it. The validator is the one set through
-    // customTextValidator or, failing that, a component on the same object implementing ITextValidator.
+    // An input field with a validation message under it, checked whenever its text changes. The validator is
+    // the one set through customTextValidator or, failing that, a component on the same object implementing it.
     public class MaterialInputField : MonoBehaviour
     {
         public InputField inputField;
         public Text validationText;
         ITextValidator m_Validator;
-        string m_LastValidated;
 
         public ITextValidator customTextValidator
         {
@@ -27,7 +26,6 @@ namespace MaterialUI
             set
             {
                 m_Validator = value;
-                m_LastValidated = null;
                 if (value != null)
                 {
                     value.Init(this);
@@ -50,21 +48,13 @@ namespace MaterialUI
                     }
                 }
             }
+            inputField.onValueChanged.AddListener(text => ValidateText());
             ValidateText();
-        }
-
-        void Update()
-        {
-            if (inputField != null && inputField.text != m_LastValidated)
-            {
-                ValidateText();
-            }
         }
 
         // Runs the validator on the current text; a valid text clears the message.
         public bool ValidateText()
         {
-            m_LastValidated = inputField != null ? inputField.text : null;
             isTextValid = m_Validator == null || m_Validator.IsTextValid();
             if (isTextValid && validationText != null)
             {

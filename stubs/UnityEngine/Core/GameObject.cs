@@ -110,6 +110,7 @@ namespace UnityEngine
         internal Component AddRaw(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillSerialized(c);
             c.m_GameObject = this;
             m_Components.Add(c);
             if (m_InScene)

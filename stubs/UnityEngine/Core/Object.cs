@@ -280,6 +280,26 @@ namespace UnityEngine
             return copy;
         }
 
+        // As Unity's serializer does for a new project component: null serialized fields of a string, list, array or
+        // [Serializable] class type get an empty value (so a public UnityEvent field is never null).
+        internal static void FillSerialized(object c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != s_Engine; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    Type ft = f.FieldType;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                        || ft.IsValueType || typeof(Object).IsAssignableFrom(ft) || !Serializable(ft) || f.GetValue(c) != null)
+                    {
+                        continue;
+                    }
+                    f.SetValue(c, ft == typeof(string) ? string.Empty : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+                        : Activator.CreateInstance(ft, true));
+                }
+            }
+        }
+
         // What Unity serializes in a project type's field.
         static bool Serializable(Type t)
         {
