@@ -209,11 +209,11 @@ public class DragGOWithinBounds : MonoBehaviour
 			mainDirSize = size.z * scale.z;
 		}
 
-		//select SECONDARY
-		if ((size.y * scale.y).Equals (values [1])) {
+		//select SECONDARY (not the axis already taken as MAIN when two sides are equal)
+		if ((size.y * scale.y).Equals (values [1]) && mainDir != moveAllowBox.transform.up) {
 			secundaryDir = moveAllowBox.transform.up;
 			secondarySize = size.y * scale.y;
-		} else if((size.z * scale.z).Equals(values [1])) {
+		} else if((size.z * scale.z).Equals(values [1]) && mainDir != moveAllowBox.transform.forward) {
 			secundaryDir = moveAllowBox.transform.forward;
 			secondarySize = size.z * scale.z;
 		}

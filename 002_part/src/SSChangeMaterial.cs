@@ -35,12 +35,9 @@ public class SSChangeMaterial : StepSetupObj
         }
     }
 
-    /// <summary>
-    /// Refresh re-enters without restoring, so orig is overwritten by the material that is already
-    /// swapped in.
-    /// </summary>
     public override void RefreshStep()
     {
+        ExitStep();
         EnterStep();
     }
 

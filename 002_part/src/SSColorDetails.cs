@@ -25,6 +25,7 @@ public class SSColorDetails : StepSetupObj
 
     public override void RefreshStep()
     {
+        ExitStep();
         EnterStep();
     }
 

@@ -25,6 +25,7 @@ public class SSHighlight : StepSetupObj
 
     public override void RefreshStep()
     {
+        ExitStep();
         EnterStep();
     }
 

@@ -40,9 +40,8 @@ public class SSLoadSceneAssetsAdditive : StepSetupObj
 
 	void SelectStep()
 	{
-		// Every later step addition selects the step again for as long as this flag stays set,
-		// since nothing here clears it.
 		if (waitingToSelect) {
+			waitingToSelect = false;
             if (hideDefaultAmbient)
                 AmbientManager.SetAmbientVisibility(false);
             

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -59,5 +60,116 @@ public class LessonStepsTests : LessonTest
         SceneSetupManager.SelectStepByID("Z");
         Assert.Equal("B", SceneSetupManager.GetSelectedStepID());
         Assert.Equal("B", StepSetupManager.GetLastSetupDone());
+    }
+
+    [Fact]
+    public void AnAdditiveSceneAddsItsStepsAndTheyLeaveWithIt()
+    {
+        LessonScene.CameraRig();
+        GameObject extra = null;
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> load = (scene, mode) =>
+        {
+            // The host loads the scene's objects: a holder of the steps X and Y.
+            extra = AddSteps(LessonScene.Step<SSRecorder>("X"), LessonScene.Step<SSRecorder>("Y"));
+        };
+        UnityEngine.Events.UnityAction<Scene> unload = scene => Object.Destroy(extra);
+        SceneManager.sceneLoaded += load;
+        SceneManager.sceneUnloaded += unload;
+        try
+        {
+            LessonScene.Steps(LessonScene.Step<SSRecorder>("A"), LessonScene.Step<SSLoadSceneAssetsAdditive>("B", s =>
+            {
+                s.sceneToLoadAdditively = "Extra";
+                s.stepToSelectAfterLoad = "X";
+                s.stepToTriggerUnload = "A";
+            }));
+            Engine.Step();
+            LessonScene.Click(GameObject.Find("NextBtn"));
+            Assert.True(SceneManager.GetSceneByName("Extra").isLoaded);
+            Assert.Equal("X", SceneSetupManager.GetSelectedStepID());
+            LessonScene.Click(GameObject.Find("NextBtn"));
+            Assert.Equal("Y", SceneSetupManager.GetSelectedStepID());
+            // Steps added later by another holder leave the selection alone.
+            AddSteps(LessonScene.Step<SSRecorder>("W"));
+            Engine.Step();
+            Assert.Equal("Y", SceneSetupManager.GetSelectedStepID());
+
+            // Back to X, whose previous is the lesson's first step, which unloads the scene.
+            LessonScene.Click(GameObject.Find("PrevBtn"));
+            LessonScene.Click(GameObject.Find("PrevBtn"));
+            Assert.Equal("A", SceneSetupManager.GetSelectedStepID());
+            Assert.False(SceneManager.GetSceneByName("Extra").isLoaded);
+            Assert.False(SceneSetupManager.HasStepWithID("X"));
+            Assert.Equal("B", SceneSetupManager.PeekFollowingStepID("A"));
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= load;
+            SceneManager.sceneUnloaded -= unload;
+        }
+    }
+
+    [Fact]
+    public void AClickOnAnObjectSelectsItsStepAndAStepCanSelectAnother()
+    {
+        LessonScene.CameraRig();
+        StepSetupObjs c = LessonScene.Step<SSRecorder>("C");
+        LessonScene.Steps(LessonScene.Step<SSRecorder>("A"), LessonScene.Step<SSOnEnterSelectStep>("B", s => s.stepToSelect = "C"), c);
+        Collider box = Clickable("B", false);
+        Engine.Step();
+        ClickOn(box.gameObject);
+        Assert.Equal("C", SceneSetupManager.GetSelectedStepID());
+        Assert.Equal(new[] { "enter" }, c.setupObjs[0].GetComponent<SSRecorder>().calls);
+        Assert.True(box.enabled);
+    }
+
+    [Fact]
+    public void AClickOnTheSelectedStepsObjectRefreshesItOnlyWhereReselectIsAllowed()
+    {
+        LessonScene.CameraRig();
+        StepSetupObjs a = LessonScene.Step<SSRecorder>("A");
+        LessonScene.Steps(a, LessonScene.Step<SSRecorder>("B"));
+        Collider once = Clickable("A", false), again = Clickable("A", true), none = Clickable("", false);
+        Engine.Step();
+        Assert.False(once.enabled);
+        Assert.False(none.GetComponent<GOClickToSelectStep>().enabled);
+        ClickOn(again.gameObject);
+        Assert.Equal(new[] { "enter", "refresh" }, a.setupObjs[0].GetComponent<SSRecorder>().calls);
+
+        SceneSetupManager.SelectStepByID("B");
+        Assert.True(once.enabled);
+    }
+
+    // An object of a loaded scene that adds its steps to the lesson when it starts.
+    static GameObject AddSteps(params StepSetupObjs[] steps)
+    {
+        GameObject go = new GameObject("Additive");
+        go.SetActive(false);
+        go.AddComponent<AdditiveStepSetups>().sceneSetup = new List<StepSetupObjs>(steps);
+        go.SetActive(true);
+        return go;
+    }
+
+    // A box in front of the camera that selects a step when clicked.
+    static Collider Clickable(string step, bool allowReselect)
+    {
+        GameObject go = new GameObject("Clickable" + step + allowReselect);
+        go.SetActive(false);
+        go.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 5f;
+        GOClickToSelectStep click = go.AddComponent<GOClickToSelectStep>();
+        click.stepToSelect = step;
+        click.allowReselect = allowReselect;
+        go.SetActive(true);
+        return go.AddComponent<BoxCollider>();
+    }
+
+    // A left click through InputManager: the mouse over the object, pressed for a frame and released.
+    static void ClickOn(GameObject go)
+    {
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(go.transform.position));
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Input.SetMouseButton(0, false);
+        Engine.Step();
     }
 }

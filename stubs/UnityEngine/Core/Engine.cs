@@ -212,8 +212,14 @@ namespace UnityEngine
         }
 
         // The object became active in the hierarchy: Awake (once) and OnEnable for each component, parents first.
-        internal static void Activate(GameObject go)
+        // As in Unity, the engine's own components (cameras, colliders...) of the whole hierarchy are enabled
+        // before any script of it wakes, so Awake finds e.g. Camera.main on a child.
+        internal static void Activate(GameObject go, bool top = true)
         {
+            if (top)
+            {
+                WakeBuiltIns(go);
+            }
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (go.m_Destroyed || !go.activeInHierarchy)
@@ -229,7 +235,25 @@ namespace UnityEngine
             {
                 if (child.m_GameObject.m_ActiveSelf && go.activeInHierarchy)
                 {
-                    Activate(child.m_GameObject);
+                    Activate(child.m_GameObject, false);
+                }
+            }
+        }
+
+        static void WakeBuiltIns(GameObject go)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (!(c is MonoBehaviour) && !c.m_Destroyed && go.activeInHierarchy)
+                {
+                    Wake(c);
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+            {
+                if (child.m_GameObject.m_ActiveSelf)
+                {
+                    WakeBuiltIns(child.m_GameObject);
                 }
             }
         }
