@@ -72,6 +72,21 @@ public static class LessonScene
         return new StepSetupObjs(stepID, holder);
     }
 
+    /// <summary>
+    /// The VR hands' input manager with two untracked controllers, as a scene holds it: DragGOWithinBounds reads
+    /// the hands while an object is held.
+    /// </summary>
+    public static VRInputManager VRHands()
+    {
+        GameObject hands = new GameObject("VRInput");
+        hands.SetActive(false);
+        VRInputManager vr = hands.AddComponent<VRInputManager>();
+        vr.leftController = Child(hands, "Left").AddComponent<SteamVR_TrackedObject>();
+        vr.rightController = Child(hands, "Right").AddComponent<SteamVR_TrackedObject>();
+        hands.SetActive(true);
+        return vr;
+    }
+
     public static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);

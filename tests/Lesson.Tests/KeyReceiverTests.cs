@@ -101,12 +101,7 @@ public class KeyReceiverTests : LessonTest
     {
         LessonScene.CameraRig();
         // DragGOWithinBounds reads the VR hands while a key is held, so the scene holds them (no device tracked).
-        GameObject hands = new GameObject("VRInput");
-        hands.SetActive(false);
-        VRInputManager vr = hands.AddComponent<VRInputManager>();
-        vr.leftController = LessonScene.Child(hands, "Left").AddComponent<SteamVR_TrackedObject>();
-        vr.rightController = LessonScene.Child(hands, "Right").AddComponent<SteamVR_TrackedObject>();
-        hands.SetActive(true);
+        LessonScene.VRHands();
 
         GameObject go = Box("Receiver", x, 0f);
         ZalreviaReceiver recv = go.AddComponent<ZalreviaReceiver>();

@@ -207,12 +207,7 @@ public class PointerTests : LessonTest
     {
         Rig();
         // The hands' thumb drag is read while such an object is held, so the scene holds them (no device tracked).
-        GameObject hands = new GameObject("VRInput");
-        hands.SetActive(false);
-        VRInputManager vr = hands.AddComponent<VRInputManager>();
-        vr.leftController = LessonScene.Child(hands, "Left").AddComponent<SteamVR_TrackedObject>();
-        vr.rightController = LessonScene.Child(hands, "Right").AddComponent<SteamVR_TrackedObject>();
-        hands.SetActive(true);
+        VRInputManager vr = LessonScene.VRHands();
         GameObject free = Box("Free", Vector3.zero, Vector3.one * 0.2f);
         free.AddComponent<DragGOWithinBounds>();
         free.SetActive(true);
