@@ -103,10 +103,10 @@ public class InputManager : MonoBehaviour
  	private static float mouseWheelTickInScreenPerc = 0.45f;
  
  	/// <summary>
- 	/// Compared against the summed drag magnitude in screen fractions, so at 100.02 (about a
- 	/// hundred screen widths) a release still counts as a click after any ordinary drag.
+ 	/// Compared against the summed drag magnitude in screen fractions: a release after a drag of
+ 	/// more than 2% of the screen is not a click.
  	/// </summary>
- 	private static float maxDragToleranceForClickInPerc = 100.02f;
+ 	private static float maxDragToleranceForClickInPerc = 0.02f;
 
 	/// <summary>
 	/// A left press held longer than this many seconds is reported to the collider's complete

@@ -80,9 +80,15 @@ public class PointerTests : LessonTest
         Assert.Equal(new[] { "back down", "back up", "back click" }, log);
         log.Clear();
 
-        // Pressed on the front box, released over the back one: the front box keeps the press.
+        // Pressed on the front box, released over the back one: the front box keeps the press, and a drag of
+        // more than 2% of the screen is no click.
         LessonScene.Drag(0, At(front.transform.position), At(new Vector3(0.5f, 0.4f, 1f)), 2);
-        Assert.Equal(new[] { "front down", "front drag", "front drag", "front up", "front click" }, log);
+        Assert.Equal(new[] { "front down", "front drag", "front drag", "front up" }, log);
+        log.Clear();
+
+        // A slip of a few pixels still counts as a click.
+        LessonScene.Drag(0, At(front.transform.position), At(front.transform.position) + new Vector2(5f, 0f), 1);
+        Assert.Equal(new[] { "front down", "front drag", "front up", "front click" }, log);
     }
 
     [Fact]
