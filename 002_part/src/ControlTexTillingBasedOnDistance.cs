@@ -50,13 +50,13 @@ public class ControlTexTillingBasedOnDistance : MonoBehaviour
 
 		float perc = 0f;
 		if (dist >= maxDist) {							
-			perc = 0f;									
+			perc = 1f;									
 		} else if (dist <= minDist) {					
 			perc = 0f;				
 		} else {										
-			// With the default bounds 0.05 and 0.5, a distance of 0.2 gives 0.2 / 0.45 ≈ 0.44.
-			// Distances at or beyond either bound give 0.
-			perc = dist / (maxDist - minDist);	
+			// With the default bounds 0.05 and 0.5, a distance of 0.2 gives 0.15 / 0.45 ≈ 0.33.
+			// Distances at or beyond the maximum give 1, at or below the minimum 0.
+			perc = (dist - minDist) / (maxDist - minDist);	
 		}
 
 		if (inverted) {perc = 1 - perc;}

@@ -333,7 +333,7 @@ public class DialInputHandler : MonoBehaviour {
 
 		float startRot = Vector3.Angle (dial.forward, gameObject.transform.forward);
 
-		if (Vector3.Angle (dial.forward, gameObject.transform.up) < 90f) {
+		if (Vector3.Angle (dial.forward, -gameObject.transform.right) < 90f) {
 
 			startRot = -startRot;
 

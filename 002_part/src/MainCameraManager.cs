@@ -216,6 +216,12 @@ public class MainCameraManager : MonoBehaviour
         // Init only runs once, so a viewpoint selected before its own Start is still fully set up.
         v.Init();
 
+        // The viewpoint left stops its own tween, so it no longer moves the camera.
+        if (this.selected != null && this.selected != v)
+        {
+            this.selected.selectTween.SendMessage("WasUnselected", SendMessageOptions.DontRequireReceiver);
+        }
+
 		this.lastSelected = this.selected;
         this.selected = v;
 

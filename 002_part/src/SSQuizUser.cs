@@ -34,6 +34,7 @@ public class SSQuizUser : StepSetupObj {
         myExam = new Exam(myBank, questionCount, randomOrder, randomAlternativeOrder, requireTag);
         questionsAnswered = 0;
         questionsRight = 0;
+        lastQuestionHintID = string.Empty;
 
         //Setup quiz on pop up
         myPopUp = GameObject.Instantiate (StyleManager.GetResource<GameObject> ("QuizUserPanel"));

@@ -95,12 +95,13 @@ public class Solar_OrbitorDesenho : MonoBehaviour
 			}
 
 
-			// Open trails skip sample 0 and stop one point early, leaving the last slot unset;
-			// closed trails end where they began.
+			// Open trails skip sample 0 and so hold one point fewer; closed trails end where they
+			// began.
 			int addToZero = 0;
 			if (aberto)
 			{
 				addToZero = 1;
+				lineRenderer.positionCount = resolution - 1;
 			}
 			for (int i = addToZero; i < resolution; i++)
 			{

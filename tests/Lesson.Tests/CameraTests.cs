@@ -173,6 +173,13 @@ public class CameraTests : LessonTest
         MainCameraManager.SelectViewpoint(b);
         Assert.False(fade.activeSelf);
 
+        // A selection made during a move stops that move.
+        MainCameraManager.SelectViewpoint(a);
+        Engine.Run(3);
+        MainCameraManager.SelectViewpoint(b);
+        Engine.Run(40);
+        Near(new Vector3(4f, 0f, -2f), Cam.position);
+
         MainCameraManager.SelectViewpoint(null);
         Assert.Equal("DefaultViewpoint", manager.CurrentSelection().name);
     }

@@ -63,7 +63,9 @@ public class DialTests : LessonTest
         Dial(0.5f, 2f);
         LessonScene.Steps(
             LessonScene.Step<SSSetDialVariables>("A"),
-            LessonScene.Step<SSSetDialVariables>("B", s => { s.dial = handler; s.angle = 90f; s.scalePerc = 1f; s.heightPerc = 0.25f; }));
+            LessonScene.Step<SSSetDialVariables>("B", s => { s.dial = handler; s.angle = 90f; s.scalePerc = 1f; s.heightPerc = 0.25f; }),
+            LessonScene.Step<SSSetDialVariables>("C", s => { s.dial = handler; s.angle = -60f; }),
+            LessonScene.Step<SSSetDialVariables>("D", s => { s.dial = handler; s.angle = 0f; }));
         Engine.Step();
         SceneSetupManager.SelectStepByID("B");
         Engine.Run(30);
@@ -74,6 +76,13 @@ public class DialTests : LessonTest
         Assert.Equal(5f, handler.scaleIndicationRing.localScale.x, 3);
         Assert.Equal(0.25f, handler.objectHolder.localPosition.y, 3);
         Assert.False(handler.increaseScaleHint.activeSelf);
+
+        // From a left turn the tween starts where the dial is, not on the mirrored side.
+        SceneSetupManager.SelectStepByID("C");
+        Engine.Run(130);
+        SceneSetupManager.SelectStepByID("D");
+        Engine.Run(10);
+        Assert.InRange(SignedAngle(handler.dial.forward), -60.1f, -59.9f);
     }
 
     [Fact]

@@ -150,16 +150,16 @@ public class ObjectBehaviourTests : LessonTest
         Material belt = scroller.GetComponent<Renderer>().material;
         Assert.Equal(1f, belt.mainTextureOffset.x, tolerance: 1e-3f);
         Assert.Equal(0.5f, belt.mainTextureOffset.y, tolerance: 1e-3f);
-        // Distance 0.2 between 0.05 and 0.5 maps to 0.2 / 0.45 of the way from 1 to 3 tiles.
-        Assert.Equal(1f + 2f * 0.2f / 0.45f, belt.mainTextureScale.x, tolerance: 1e-3f);
-        // Beyond the maximum distance the tiling is the least, or the most when inverted.
+        // Distance 0.2 between 0.05 and 0.5 maps to 0.15 / 0.45 of the way from 1 to 3 tiles.
+        Assert.Equal(1f + 2f * 0.15f / 0.45f, belt.mainTextureScale.x, tolerance: 1e-3f);
+        // Beyond the maximum distance the tiling is the most, or the least when inverted.
         end.position = new Vector3(1f, 0f, 0f);
         Engine.Run(2);
-        Assert.Equal(1f, belt.mainTextureScale.y, tolerance: 1e-3f);
+        Assert.Equal(3f, belt.mainTextureScale.y, tolerance: 1e-3f);
         tiler.inverted = true;
         end.position = new Vector3(2f, 0f, 0f);
         Engine.Run(2);
-        Assert.Equal(3f, belt.mainTextureScale.y, tolerance: 1e-3f);
+        Assert.Equal(1f, belt.mainTextureScale.y, tolerance: 1e-3f);
 
         MeshRenderer other = new GameObject("Other").AddComponent<MeshRenderer>();
         other.sharedMaterial = shared;

@@ -66,6 +66,9 @@ public class QuizTests : LessonTest
     public void AllRightOffersNoReviewAndContinuesToTheNextStep()
     {
         Quiz(q => q.questionCount = 2);
+        // A wrong answer before a restart is forgotten.
+        Answer(2);
+        LessonScene.Click(GameObject.Find("RestartBtn"));
         Answer(1);
         Answer(1);
         Assert.Equal("2/2", Shown("ScoreText"));

@@ -188,6 +188,9 @@ public class SolarSystemTests : LessonTest
         // The open trail leaves out the planet's own point: it starts one sample further.
         LineRenderer trail = moon.GetComponent<LineRenderer>();
         Near(moon.Posicao(mover.diaAtual + 4f / 360f) + earth.transform.position, trail.GetPosition(0));
+        // It ends one point early too, keeping no stale point that would cut back across the orbit.
+        float step = Vector3.Distance(trail.GetPosition(0), trail.GetPosition(1));
+        Assert.InRange(Vector3.Distance(trail.GetPosition(trail.positionCount - 2), trail.GetPosition(trail.positionCount - 1)), 0.5f * step, 2f * step);
         open.SetActive(false);
         Assert.False(moon.GetComponent<Solar_OrbitorDesenho>().aberto);
 
