@@ -22,6 +22,7 @@ public class Solar_AbrirOrbita : MonoBehaviour
 	public void Ligar(bool sim)
 	{
 		AcharOrbitor();
+		if (desenhador == null) return;
 		desenhador.aberto = sim;
 	}
 

@@ -193,6 +193,11 @@ public class SolarSystemTests : LessonTest
         Assert.InRange(Vector3.Distance(trail.GetPosition(trail.positionCount - 2), trail.GetPosition(trail.positionCount - 1)), 0.5f * step, 2f * step);
         open.SetActive(false);
         Assert.False(moon.GetComponent<Solar_OrbitorDesenho>().aberto);
+        // An opener with no trail above it removes itself, enabled or disabled, without throwing.
+        Solar_AbrirOrbita loose = new GameObject("Loose").AddComponent<Solar_AbrirOrbita>();
+        loose.gameObject.SetActive(false);
+        Engine.Step();
+        Assert.True(loose == null);
 
         system.Edit();
         float day = mover.diaAtual;
