@@ -15,6 +15,8 @@ public class StepSetupManager : MonoBehaviour
     private Dictionary<string, List<GameObject>> holdersByID = new Dictionary<string, List<GameObject>>();
     private List<GameObject> toInterrupt = new List<GameObject>();
     private string lastSelected = string.Empty;
+    private bool selecting;
+    private string pendingStepID;
 
     //Singleton stuff
     #region Singleton
@@ -109,6 +111,14 @@ public class StepSetupManager : MonoBehaviour
 
     public void DoSelectStep(string stepID)
     {
+        // A step asked for while another is being selected (by a holder's EnterStep) is selected
+        // once that selection has finished.
+        if (selecting)
+        {
+            pendingStepID = stepID;
+            return;
+        }
+        selecting = true;
 
         // Holders whose interrupt was deferred on the last forward move are interrupted now,
         // before any exit or enter of the new step.
@@ -197,6 +207,14 @@ public class StepSetupManager : MonoBehaviour
         lastSelected = stepID;
 
         DealWithNavButtonsForSelected();
+
+        selecting = false;
+        if (pendingStepID != null)
+        {
+            string next = pendingStepID;
+            pendingStepID = null;
+            DoSelectStep(next);
+        }
     }
 
     /// <summary>

@@ -113,14 +113,27 @@ public class LessonStepsTests : LessonTest
     public void AClickOnAnObjectSelectsItsStepAndAStepCanSelectAnother()
     {
         LessonScene.CameraRig();
-        StepSetupObjs c = LessonScene.Step<SSRecorder>("C");
-        LessonScene.Steps(LessonScene.Step<SSRecorder>("A"), LessonScene.Step<SSOnEnterSelectStep>("B", s => s.stepToSelect = "C"), c);
+        StepSetupObjs a = LessonScene.Step<SSRecorder>("A"), c = LessonScene.Step<SSRecorder>("C");
+        StepSetupObjs jump = LessonScene.Step<SSOnEnterSelectStep>("B", s => { s.stepToSelect = "C"; s.gameObject.AddComponent<SSRecorder>(); });
+        LessonScene.Steps(a, jump, c, LessonScene.Step<SSRecorder>("D"));
+        SSRecorder recA = a.setupObjs[0].GetComponent<SSRecorder>(), recJump = jump.setupObjs[0].GetComponent<SSRecorder>();
+        SSRecorder recC = c.setupObjs[0].GetComponent<SSRecorder>();
         Collider box = Clickable("B", false);
         Engine.Step();
         ClickOn(box.gameObject);
+        // B's selection finishes first, then C's: B is entered and left, C entered once.
         Assert.Equal("C", SceneSetupManager.GetSelectedStepID());
-        Assert.Equal(new[] { "enter" }, c.setupObjs[0].GetComponent<SSRecorder>().calls);
+        Assert.Equal("C", StepSetupManager.GetLastSetupDone());
+        Assert.Equal(new[] { "enter", "exit", "interrupt" }, recA.calls);
+        Assert.Equal(new[] { "enter", "exit" }, recJump.calls);
+        Assert.Equal(new[] { "enter" }, recC.calls);
         Assert.True(box.enabled);
+        Assert.True(GameObject.Find("NextBtn") != null);
+
+        LessonScene.Click(GameObject.Find("NextBtn"));
+        Assert.Equal("D", StepSetupManager.GetLastSetupDone());
+        Assert.Equal(new[] { "enter", "exit" }, recC.calls);
+        Assert.Equal(new[] { "enter", "exit", "interrupt" }, recJump.calls);
     }
 
     [Fact]
