@@ -221,11 +221,12 @@ public class ContentMenu : MonoBehaviour
 		Show();
 
 		//create content from text and put into our content holder
-		List<RectTransform> content = ContentCreatorFromText.GetContentFromText(text);
+		List<RectTransform> content = ContentCreatorFromText.GetContentFromText(text, ExecuteAction);
 		foreach(RectTransform rt in content)
 		{
 			rt.SetParent(instance.contentHolder, false);
 		}
+		instance.UpdateFontSize();
 
 		//Reset our scroll
 		instance.contentHolder.parent.gameObject.GetComponent<ScrollRect>().verticalNormalizedPosition = 1;
@@ -235,6 +236,22 @@ public class ContentMenu : MonoBehaviour
 		if(usingDarkColorScheme)
 		{
 			instance.UpdateCurrentColorScheme();
+		}
+	}
+
+	/// <summary>
+	/// A panel action "selectStep:" followed by a step ID selects that step; any other action is
+	/// only logged.
+	/// </summary>
+	static void ExecuteAction(string action)
+	{
+		if(action.StartsWith("selectStep:"))
+		{
+			SceneSetupManager.SelectStepByID(action.Replace("selectStep:", string.Empty));
+		}
+		else
+		{
+			Debug.Log("SHOULD EXECUTE THIS UNIQUE ACTION: " + action);
 		}
 	}
 
@@ -274,13 +291,13 @@ public class ContentMenu : MonoBehaviour
 	{
 		if(InterfaceInitializer.inVR || InterfaceInitializer.mockVR)
 		{
-			// This gives a range of 28 to 76, not 28 to 48. For example, 0.5 gives 52.
-			return minVRFontSize + currPercFontSize * maxVRFontSize;
+			// This gives a range of 28 to 48. For example, 0.5 gives 38.
+			return minVRFontSize + currPercFontSize * (maxVRFontSize - minVRFontSize);
 		}
 		else
 		{
-			// For example, 0.5 on a 1080-high screen gives (0.02+0.03)*1080 = 54.
-			return (minFontSizePerc + maxFontSizePerc * currPercFontSize) * Screen.height;
+			// For example, 0.5 on a 1080-high screen gives (0.02+0.02)*1080 = 43.2.
+			return (minFontSizePerc + (maxFontSizePerc - minFontSizePerc) * currPercFontSize) * Screen.height;
 		}
 	}
 
@@ -294,6 +311,8 @@ public class ContentMenu : MonoBehaviour
 		currPercFontSize = perc;
 		PlayerPrefs.SetFloat("FontSizePerc", perc);
 		PlayerPrefs.Save();
+
+		instance.UpdateFontSize();
 	}
 
 	public static void SetColorSchemeToDark(bool useDark)
@@ -344,6 +363,14 @@ public class ContentMenu : MonoBehaviour
 		}
 	}
 
+
+	private void UpdateFontSize()
+	{
+		foreach(Text curText in contentHolder.GetComponentsInChildren<Text>(true))
+		{
+			curText.fontSize = (int)GetIdealFontSize();
+		}
+	}
 
 	//Testing for converting
 	[ContextMenu("CreateXMLsfromHTMLs")]

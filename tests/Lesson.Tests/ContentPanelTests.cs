@@ -60,12 +60,12 @@ public class ContentPanelTests : LessonTest
     public void AStepShowsWhatItsMarkupBuilds()
     {
         Scene("[Title]Planets[/Title]\nThe {b}Sun{/b}\n  is a star.\n\n[IndexHeader]\n[IndexSDName]Sky[/IndexSDName]\n"
-            + "[IndexLesson]L1[/IndexLesson]\n[IndexPart]P1[/IndexPart]\n[IndexStep]Go[Action]selectStep:B[/Action][/IndexStep]\n"
+            + "[IndexLesson]L1[/IndexLesson]\n[IndexPart]P1[/IndexPart]\n[IndexStep]Go[Action]selectStep:S1[/Action][/IndexStep]\n"
             + "[Image]Images/Placeholder[/Image]\n[PageBreak]\n[Table]\n[tr][td]Name[/td][td]AU[/td][/tr]\n[tr][td]Mars[/td][/tr]\n[/Table]\n"
-            + "[Slider:speed][Init:5]\n[Checkbox:orbits][Init:true][Title:Orbits]\nMore[Action]selectStep:B[/Action]");
+            + "[Slider:speed][Init:5]\n[Checkbox:orbits][Init:true][Title:Orbits]\nMore[Action]openLink[/Action]", "B");
         List<Transform> panel = Panel();
         // Text elements keep the name ContentText whatever their prefab; an index step is named after its step.
-        Assert.Equal(Enumerable.Repeat("ContentText", 6).Concat(new[] { "ContentIndexStep:B", "ContentImage", "ContentText", "PageBreak(Clone)",
+        Assert.Equal(Enumerable.Repeat("ContentText", 6).Concat(new[] { "ContentIndexStep:S1", "ContentImage", "ContentText", "PageBreak(Clone)",
             "ContentTable", "ContentText", "speed", "orbits", "ContentText" }), panel.Select(t => t.name));
         Assert.Equal(new[] { "Planets\n", "The <b>Sun</b>\nis a star.\n", "Índice\n", "Sky\n", "\nL1\n", "P1\n", "Go\n" },
             panel.Take(7).Select(t => t.GetComponentInChildren<Text>().text));
@@ -81,14 +81,17 @@ public class ContentPanelTests : LessonTest
         Assert.Equal("More\n", panel[14].GetComponentInChildren<Text>().text);
         Assert.Equal(384f, ((RectTransform)ContentMenu.GetContentHolder().parent.parent).rect.width);
 
-        // The panel hands no listener to its actions: a click on one only reports it.
+        // An action other than selectStep only reports itself; an index line selects its step.
         List<string> logs = new List<string>();
         Application.LogCallback log = (message, stack, type) => logs.Add(message);
         Application.logMessageReceived += log;
         LessonScene.Click(panel[14].gameObject);
         Application.logMessageReceived -= log;
-        Assert.Equal(new[] { "SHOULD EXECUTE THIS UNIQUE ACTION: selectStep:B" }, logs);
+        Assert.Equal(new[] { "SHOULD EXECUTE THIS UNIQUE ACTION: openLink" }, logs);
         Assert.Null(panel[0].GetComponent<Button>());
+        LessonScene.Click(panel[6].gameObject);
+        Assert.Equal("S1", SceneSetupManager.GetSelectedStepID());
+        Assert.Equal(new[] { "B\n" }, LessonScene.PanelTexts());
     }
 
     [Fact]
@@ -127,6 +130,8 @@ public class ContentPanelTests : LessonTest
         menu.SetActive(true);
         Engine.Step();
         Assert.Equal(0.5f, font.value);
+        // The panel shows its text at the ideal size: halfway from 2% to 6% of the screen's height.
+        Assert.All(Panel(), t => Assert.Equal(28, t.GetComponentInChildren<Text>().fontSize));
         Assert.Equal(Color.white, tinted.GetComponent<Text>().color);
 
         LessonScene.Click(GameObject.Find("ColorSchemeToggle"));
@@ -138,15 +143,17 @@ public class ContentPanelTests : LessonTest
         LessonScene.Click(GameObject.Find("NextBtn"));
         Assert.Equal(Color.white, Panel()[0].GetComponent<Text>().color);
 
-        font.value = 0.8f;
-        Assert.Equal((0.02f + 0.06f * 0.8f) * 720, ContentMenu.GetIdealFontSize(), 3);
+        font.value = 0f;
+        Assert.Equal(14, Panel()[0].GetComponent<Text>().fontSize);
+        font.value = 1f;
+        Assert.Equal(43, Panel()[0].GetComponent<Text>().fontSize);
         LessonScene.Click(GameObject.Find("ColorSchemeToggle"));
         Assert.Equal(grey, Panel()[0].GetComponent<Text>().color);
         // Both are kept for the next start.
         Assert.Empty(Engine.Exceptions);
         Engine.Reset();
         LessonScene.Open(dataPath);
-        Assert.Equal(0.8f, PlayerPrefs.GetFloat("FontSizePerc"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("FontSizePerc"));
         Assert.Equal(0, PlayerPrefs.GetInt("UsingDarkScheme", -1));
     }
 
