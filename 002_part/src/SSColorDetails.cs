@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows coloured details on enter and hides them on exit; refresh only shows them again.
+/// Shows coloured details on enter and hides them on exit; refresh hides them, then shows them again.
 /// </summary>
 public class SSColorDetails : StepSetupObj 
 {

@@ -22,7 +22,6 @@ namespace MaterialUI
 
         public ITextValidator customTextValidator
         {
-            get { return m_Validator; }
             set
             {
                 m_Validator = value;
@@ -66,7 +65,7 @@ namespace MaterialUI
 
     public class MaterialAppBar : MonoBehaviour
     {
-        public enum ButtonElement { Icon, Text }
+        public enum ButtonElement { Icon }
 
         public Graphic panelGraphic;
         public Text titleText;
@@ -158,11 +157,6 @@ namespace MaterialUI
         {
             Dismiss();
             m_OnAffirmative?.Invoke(isTimePicker ? value.Date + chosen.TimeOfDay : chosen.Date);
-        }
-
-        public void Affirm()
-        {
-            Affirm(value);
         }
 
         public void Dismiss()

@@ -17,8 +17,7 @@ public class SteamVR_TrackedObject : MonoBehaviour
 {
     public enum EIndex
     {
-        None = -1, Hmd = 0, Device1, Device2, Device3, Device4, Device5, Device6, Device7, Device8,
-        Device9, Device10, Device11, Device12, Device13, Device14, Device15
+        None = -1, Hmd = 0, Device1, Device2
     }
 
     // None until the host assigns the tracked device index.
@@ -79,8 +78,6 @@ public class SteamVR_Controller
 
         // Host setters.
         public void SetPress(Valve.VR.EVRButtonId buttonId, bool pressed) => Set(m_Press, buttonId, pressed);
-        public void SetTouch(Valve.VR.EVRButtonId buttonId, bool touched) => Set(m_Touch, buttonId, touched);
-        public void SetAxis(Valve.VR.EVRButtonId buttonId, Vector2 value) => m_Axis[buttonId] = value;
 
         static State Get(Dictionary<Valve.VR.EVRButtonId, State> states, Valve.VR.EVRButtonId id)
         {

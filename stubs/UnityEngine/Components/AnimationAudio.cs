@@ -20,7 +20,7 @@ namespace UnityEngine
         [NonSerialized] Dictionary<int, AnimatorStateInfo> states;
         public float speed = 1f;
 
-        public int layerCount { get; set; } = 1;
+        public int layerCount { get; } = 1;
 
         Dictionary<string, object> Params => parameters ??= new Dictionary<string, object>();
         Dictionary<int, AnimatorStateInfo> States => states ??= new Dictionary<int, AnimatorStateInfo>();
@@ -44,12 +44,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => Params[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
-        public void SetFloat(string name, float value) => Params[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => Params[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
-        public void SetTrigger(string name) => Params[name] = true;
-        public void ResetTrigger(string name) => Params[name] = false;
     }
 
     public class AudioClip : Object
@@ -71,11 +65,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute;
         public bool loop;
         public bool playOnAwake = true;
         public float volume = 1f;
-        public float pitch = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] float start;
         [NonSerialized] float pausedAt = -1f;
@@ -100,14 +92,6 @@ namespace UnityEngine
         public float time
         {
             get => !playing || clip == null ? 0f : loop && clip.length > 0f ? Elapsed % clip.length : Math.Min(Elapsed, clip.length);
-            set
-            {
-                if (pausedAt >= 0f)
-                {
-                    pausedAt = value;
-                }
-                start = Time.time - value;
-            }
         }
 
         public void Play()
@@ -127,23 +111,6 @@ namespace UnityEngine
             playing = false;
             pausedAt = -1f;
             oneShotEnd = float.NegativeInfinity;
-        }
-
-        public void Pause()
-        {
-            if (playing && pausedAt < 0f)
-            {
-                pausedAt = Time.time - start;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (pausedAt >= 0f)
-            {
-                start = Time.time - pausedAt;
-                pausedAt = -1f;
-            }
         }
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Application, Screen, Debug, Random, PlayerPrefs and LayerMask (Unity is the host and
-// is not rebuilt). Host-facing setters: Application.SetPersistentDataPath, Application.platform, Screen.SetResolution,
-// Screen.dpi, LayerMask.SetLayerName.
+// is not rebuilt). Host-facing setters: Application.SetPersistentDataPath, Screen.SetResolution,
+// LayerMask.SetLayerName.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,15 +11,11 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum LogType
@@ -40,15 +36,12 @@ namespace UnityEngine
             Engine.OnReset += () =>
             {
                 targetFrameRate = -1;
-                lastOpenedURL = null;
-                hasQuit = false;
             };
         }
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event Action quitting;
 
         // Writable folder: the host's choice, else $UNITY_PERSISTENT_DATA_PATH, else a folder in the temp dir.
         public static string persistentDataPath
@@ -66,29 +59,11 @@ namespace UnityEngine
 
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
-        public static RuntimePlatform platform { get; set; } =
+        public static RuntimePlatform platform { get; } =
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
-        public static bool isMobilePlatform => platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
         public static int targetFrameRate = -1;
-        public static string lastOpenedURL { get; private set; }
-        public static bool hasQuit { get; private set; }
-
-        // Recorded, not opened.
-        public static void OpenURL(string url) => lastOpenedURL = url;
-
-        public static void Quit()
-        {
-            if (!hasQuit)
-            {
-                hasQuit = true;
-                quitting?.Invoke();
-            }
-        }
 
         internal static void Log(string message, string stackTrace, LogType type) => logMessageReceived?.Invoke(message, stackTrace, type);
     }
@@ -98,7 +73,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static float dpi { get; set; } = 96f;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -118,31 +92,14 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-
-        // Nothing is drawn.
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true)
-        {
-        }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) => rng = new System.Random(seed);
 
         public static float value => (float)rng.NextDouble();
 
@@ -193,11 +150,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-        public static void SetString(string key, string value) => Prefs[key] = value;
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => Prefs.Remove(key);
-        public static void DeleteAll() => Prefs.Clear();
 
         public static void Save()
         {
@@ -218,19 +171,12 @@ namespace UnityEngine
         public int value
         {
             get => mask;
-            set => mask = value;
         }
 
-        public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 
         public static void SetLayerName(int layer, string name) => names[layer] = name ?? "";
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] : "";
-
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-
-        public static int GetMask(params string[] layerNames) =>
-            layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 }

@@ -2,26 +2,14 @@
 // projection over Screen.width/height; screen origin bottom-left, looking along transform.forward.
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
-        public float depth;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // First enabled camera on an active object tagged "MainCamera".
@@ -43,11 +31,8 @@ namespace UnityEngine
         public Rect pixelRect
         {
             get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-            set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
         }
 
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect => pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f;
 
         // Half extents of the view at distance 1 (perspective) or of the view volume (orthographic).
@@ -77,8 +62,6 @@ namespace UnityEngine
             float d = orthographic ? 1f : position.z;
             return ToWorld(new Vector3((position.x * 2f - 1f) * h.x * d, (position.y * 2f - 1f) * h.y * d, position.z));
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
 
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Hits on the active, enabled colliders in the layer mask, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -25,24 +24,11 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
-            hitInfo = hits.Length > 0 ? hits[0] : default;
-            return hits.Length > 0;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray, out _, maxDistance, layerMask);
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
-
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         // The collider's volume as an axis-aligned local box (center, size) placed through the transform.
         protected virtual Vector3 LocalCenter => Vector3.zero;
@@ -120,12 +106,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
     }
 
     // Only a host sends collision messages: new Collision(otherCollider) passed to OnCollisionEnter etc.
@@ -140,7 +122,5 @@ namespace UnityEngine
         public Collider collider { get; }
         public Vector3 relativeVelocity { get; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 }

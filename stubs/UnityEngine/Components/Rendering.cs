@@ -11,7 +11,7 @@ namespace UnityEngine
         Material[] mats;
 
         // Local extents of the drawn mesh (Unity's unit cube by default; no meshes in the stand-in).
-        public Bounds localBounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
+        public Bounds localBounds { get; } = new Bounds(Vector3.zero, Vector3.one);
 
         public virtual Bounds bounds => Collider.WorldBox(transform, localBounds.center, localBounds.size);
 
@@ -79,7 +79,6 @@ namespace UnityEngine
         public float endWidth = 1f;
         public float widthMultiplier = 1f;
         public bool useWorldSpace = true;
-        public bool loop;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
@@ -92,8 +91,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
 
         public Vector3 GetPosition(int index) => positions[index];
-
-        public void SetPositions(Vector3[] newPositions) => positions = (Vector3[])newPositions.Clone();
 
         public int GetPositions(Vector3[] result)
         {
@@ -206,12 +203,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => props[name] = value;
         public Color GetColor(string name) => Get(name, default(Color));
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => Get(name, default(Vector4));
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
 
@@ -232,21 +223,6 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
     public class Texture : Object
     {
         protected Texture()
@@ -255,8 +231,6 @@ namespace UnityEngine
 
         public int width { get; protected set; }
         public int height { get; protected set; }
-        public TextureWrapMode wrapMode;
-        public FilterMode filterMode = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture

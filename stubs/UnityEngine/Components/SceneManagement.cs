@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement and AsyncOperation (Unity is the host and is not rebuilt): records which
 // scenes are loaded and raises sceneLoaded/sceneUnloaded at once; no scene content is loaded or destroyed here.
-// Host-facing: SceneManager.SetBuildScenes(names) (the build's scene list; index 0 is the first loaded scene).
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -8,10 +7,6 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
 
@@ -31,12 +26,9 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
         public bool isLoaded => SceneManager.IsLoaded(this);
 
-        public bool IsValid() => handle != 0;
-
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
-        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager
@@ -55,21 +47,11 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
 
-        public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => build.Count;
-
         // Back to the first build scene alone, as at start.
         static void Reset()
         {
             loaded.Clear();
             active = Add(build[0]);
-        }
-
-        public static void SetBuildScenes(params string[] names)
-        {
-            build.Clear();
-            build.AddRange(names);
-            Reset();
         }
 
         internal static bool IsLoaded(Scene s) => loaded.Contains(s);
@@ -82,18 +64,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetActiveScene() => active;
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!IsLoaded(scene))
-            {
-                return false;
-            }
-            active = scene;
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) => loaded[index];
 
         public static Scene GetSceneByName(string name) => loaded.Find(s => s.name == name);
 
@@ -125,21 +95,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(s, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneBuildIndex, mode);
-            return new AsyncOperation();
-        }
-
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(loaded.Find(s => s.buildIndex == sceneBuildIndex));
 
         // As in Unity: null for a scene that is not loaded, or for the last loaded scene.
         public static AsyncOperation UnloadSceneAsync(Scene scene)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.XR (XRSettings, XRDevice): Unity is the host and is not rebuilt.
+// Stand-in for UnityEngine.XR (XRSettings): Unity is the host and is not rebuilt.
 namespace UnityEngine.XR
 {
     // All settable by the host; default: not in VR.
@@ -24,20 +24,5 @@ namespace UnityEngine.XR
             supportedDevices = new string[0];
             eyeTextureResolutionScale = renderViewportScale = 1f;
         }
-    }
-
-    public static class XRDevice
-    {
-        static XRDevice()
-        {
-            Engine.OnReset += () =>
-            {
-                isPresent = false;
-                model = "";
-            };
-        }
-
-        public static bool isPresent;
-        public static string model = "";
     }
 }

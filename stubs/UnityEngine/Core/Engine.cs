@@ -383,7 +383,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { m_Owner = mb, m_Root = routine, m_Method = method };
+            Coroutine co = new Coroutine { m_Owner = mb, m_Method = method };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -535,13 +535,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        static double s_Time, s_Unscaled;
+        static double s_Time;
 
         public static float time => (float)s_Time;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => (float)s_Unscaled;
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => (float)s_Unscaled;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -549,14 +547,13 @@ namespace UnityEngine
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            s_Unscaled += dt;
             s_Time += deltaTime;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            s_Time = s_Unscaled = 0;
+            s_Time = 0;
             deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;

@@ -14,20 +14,8 @@ namespace UnityEngine
         internal bool m_InScene;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, typeof(Transform), s_TemplateDepth == 0)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, Type transformType, bool inScene)
@@ -169,23 +157,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) => m_Components.Find(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => Cast<T>(Collect(typeof(T), 0, true));
-        public Component[] GetComponents(Type type) => Collect(type, 0, true).ToArray();
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => First<T>(Collect(typeof(T), 1, includeInactive));
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => First<Component>(Collect(type, 1, includeInactive));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Cast<T>(Collect(typeof(T), 1, includeInactive));
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, 1, includeInactive).ToArray();
         public T GetComponentInParent<T>(bool includeInactive = false) => First<T>(Collect(typeof(T), 2, includeInactive));
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => First<Component>(Collect(type, 2, includeInactive));
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Cast<T>(Collect(typeof(T), 2, includeInactive));
 
         static T First<T>(List<Component> list) => list.Count > 0 ? (T)(object)list[0] : default;
         static T[] Cast<T>(List<Component> list) => list.ConvertAll(c => (T)(object)c).ToArray();
@@ -248,18 +224,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.s_Objects.FindAll(go => !go.m_Destroyed && go.m_Tag == tag && go.activeInHierarchy).ToArray();
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
@@ -268,22 +232,6 @@ namespace UnityEngine
             if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (Transform t in GetComponentsInChildren<Transform>())
-            {
-                any |= Engine.Send(t.m_GameObject, methodName, parameter);
-            }
-            if (!any && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
     }

@@ -1,38 +1,18 @@
-// Stand-in for UnityEngine.Input, KeyCode, Touch and TouchPhase (Unity is the host and is not rebuilt).
+// Stand-in for UnityEngine.Input, KeyCode and Touch (Unity is the host and is not rebuilt).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-        KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        Mouse0 = 323
     }
 
     // Device state set by the host (Set* methods, not in Unity) before a frame step. A press or release shows as
@@ -48,13 +28,8 @@ namespace UnityEngine
         static Touch[] s_Touches = new Touch[0];
 
         public static Vector3 mousePosition => s_Mouse;
-        public static bool mousePresent => true;
-        public static bool touchSupported => true;
         public static int touchCount => s_Touches.Length;
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
         public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
 
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
@@ -68,8 +43,6 @@ namespace UnityEngine
             Dictionary<string, float> axes = IsFrameAxis(axisName) ? s_FrameAxes : s_Axes;
             return axes.TryGetValue(axisName, out float v) ? v : 0f;
         }
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         static bool IsFrameAxis(string name) => name.StartsWith("Mouse ");
 

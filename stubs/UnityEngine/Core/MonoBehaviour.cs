@@ -26,7 +26,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal string m_Method;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
@@ -53,17 +52,10 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.m_Owner == this && c.m_Method == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.m_Owner == this && c.m_Root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c.m_Owner == this && c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(c => c.m_Owner == this);
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvokes(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Engine.s_Invokes.Exists(i => i.owner == this);
         public bool IsInvoking(string methodName) => Engine.s_Invokes.Exists(i => i.owner == this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         static int s_NextId;
         internal string m_Name = "";
         internal bool m_Destroyed;
-        internal bool m_DontDestroyOnLoad;
         internal int m_Id = NewId();
 
         internal static int NewId() => ++s_NextId;
@@ -33,7 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => m_Id;
         public override int GetHashCode() => m_Id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -61,36 +59,9 @@ namespace UnityEngine
         }
 
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            if (target is Component c)
-            {
-                target = c.gameObject;
-            }
-            if (!IsNull(target))
-            {
-                target.m_DontDestroyOnLoad = true;
-            }
-        }
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Cloner.Clone(original, parent, instantiateInWorldSpace, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Cloner.Clone(original, null, true, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Clone(original, parent, true, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation, parent);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>

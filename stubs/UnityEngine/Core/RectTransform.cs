@@ -12,14 +12,6 @@ namespace UnityEngine
             Vertical = 1
         }
 
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100f, 100f);
 
@@ -55,16 +47,6 @@ namespace UnityEngine
         {
             get { return m_AnchoredPosition; }
             set { m_AnchoredPosition = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                m_LocalPosition.z = value.z;
-            }
         }
 
         public Vector2 offsetMin
@@ -147,48 +129,6 @@ namespace UnityEngine
             {
                 m_SizeDelta.y = size - p.y * (m_AnchorMax.y - m_AnchorMin.y);
             }
-        }
-
-        // Anchors both ends on that edge of the parent, inset from it, with that size.
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            if (edge == Edge.Left || edge == Edge.Right)
-            {
-                m_AnchorMin.x = m_AnchorMax.x = anchor;
-                m_SizeDelta.x = size;
-                m_AnchoredPosition.x = end ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-            }
-            else
-            {
-                m_AnchorMin.y = m_AnchorMax.y = anchor;
-                m_SizeDelta.y = size;
-                m_AnchoredPosition.y = end ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-            }
-        }
-
-        // Bottom-left, top-left, top-right, bottom-right.
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity is the host and is not rebuilt): assets are read from
 // files under Engine.ResourcesPath; prefabs are XML files (.prefab), read as described at PrefabReader.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -14,29 +13,20 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        readonly byte[] m_Bytes;
         readonly string m_Text;
-
-        public TextAsset() : this("")
-        {
-        }
 
         public TextAsset(string text)
         {
             m_Text = text;
-            m_Bytes = Encoding.UTF8.GetBytes(text);
         }
 
         internal TextAsset(byte[] bytes)
         {
-            m_Bytes = bytes;
             using StreamReader reader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true);
             m_Text = reader.ReadToEnd();
         }
 
         public string text => m_Text;
-        public byte[] bytes => m_Bytes;
-        public override string ToString() => m_Text;
     }
 
     // The same file loaded twice gives the same object, as in Unity.
@@ -46,7 +36,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -75,7 +64,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
         // Every asset of that type in the folder and its subfolders.
         public static Object[] LoadAll(string path, Type systemTypeInstance)
@@ -88,10 +76,6 @@ namespace UnityEngine
             }
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => LoadFile(f, systemTypeInstance)).Where(o => o != null).ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void Clear() => s_Cache.Clear();
@@ -126,11 +110,6 @@ namespace UnityEngine
                 {
                     o = PrefabReader.ReadMaterial(Encoding.UTF8.GetString(bytes));
                 }
-                else if (ext is ".wav" or ".ogg" or ".mp3")
-                {
-                    (int samples, int channels, int frequency) = WavInfo(bytes);
-                    o = AudioClip.Create(name, samples, channels, frequency, false);
-                }
                 else
                 {
                     return null;
@@ -155,67 +134,14 @@ namespace UnityEngine
             return v;
         }
 
-        static int LE(byte[] b, int i, int n)
-        {
-            int v = 0;
-            for (int k = n - 1; k >= 0; k--)
-            {
-                v = (v << 8) | b[i + k];
-            }
-            return v;
-        }
-
-        // Width and height from a PNG header or a JPEG frame marker; 1x1 when neither is found.
+        // Width and height from a PNG header; 1x1 when there is none.
         static (int, int) ImageSize(byte[] b)
         {
             if (b.Length >= 24 && b[0] == 0x89 && b[1] == (byte)'P' && b[2] == (byte)'N' && b[3] == (byte)'G')
             {
                 return (BE(b, 16, 4), BE(b, 20, 4));
             }
-            if (b.Length > 4 && b[0] == 0xFF && b[1] == 0xD8)
-            {
-                for (int i = 2; i + 9 < b.Length;)
-                {
-                    if (b[i] != 0xFF || b[i + 1] == 0xFF)
-                    {
-                        i++;
-                        continue;
-                    }
-                    int m = b[i + 1];
-                    if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
-                    {
-                        return (BE(b, i + 7, 2), BE(b, i + 5, 2));
-                    }
-                    i += 2 + (m == 0xD8 || (m >= 0xD0 && m <= 0xD7) ? 0 : BE(b, i + 2, 2));
-                }
-            }
             return (1, 1);
-        }
-
-        // Samples, channels and rate from a WAV (RIFF) header; a blank clip for anything else.
-        static (int, int, int) WavInfo(byte[] b)
-        {
-            int channels = 1, rate = 44100, bits = 16, data = 0;
-            if (b.Length >= 12 && Encoding.ASCII.GetString(b, 0, 4) == "RIFF" && Encoding.ASCII.GetString(b, 8, 4) == "WAVE")
-            {
-                for (int i = 12; i + 8 <= b.Length;)
-                {
-                    string id = Encoding.ASCII.GetString(b, i, 4);
-                    int size = LE(b, i + 4, 4);
-                    if (id == "fmt " && i + 24 <= b.Length)
-                    {
-                        channels = Math.Max(1, LE(b, i + 10, 2));
-                        rate = LE(b, i + 12, 4);
-                        bits = LE(b, i + 22, 2);
-                    }
-                    else if (id == "data")
-                    {
-                        data = Math.Min(size, b.Length - i - 8);
-                    }
-                    i += 8 + size + (size & 1);
-                }
-            }
-            return (Math.Max(1, data / Math.Max(1, channels * bits / 8)), channels, rate);
         }
     }
 
@@ -228,8 +154,7 @@ namespace UnityEngine
     // <Transform>/<RectTransform> set up the object's transform (a RectTransform replaces the Transform). An attribute
     // sets the field or settable property of that name, from text: numbers and bool (invariant culture), string,
     // enum names ("A|B" for flags), structs from comma-separated numbers matching a constructor (Vector2/3/4, Color
-    // "r,g,b[,a]" or "#RRGGBB[AA]", Quaternion "x,y,z,w", Rect "x,y,w,h"), types with an implicit conversion from a
-    // number (LayerMask), arrays and lists with elements separated by ';'. A UnityEngine.Object member takes
+    // "r,g,b[,a]", Quaternion "x,y,z,w", Rect "x,y,w,h"). A UnityEngine.Object member takes
     // "@path/from/root" (the GameObject there, or its component of the member's type; "@" alone is the root) or
     // else a Resources path loaded as the member's type. Attributes are applied after the whole tree is built, in
     // document order. The prefab is a template: not in the scene, no messages; Instantiate makes live copies.
@@ -404,25 +329,6 @@ namespace UnityEngine
             {
                 return s.Length == 0 ? null : s[0] == '@' ? Reference(s.Substring(1), type, root) : Resources.Load(s, type);
             }
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type et = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                string[] parts = s.Length == 0 ? new string[0] : s.Split(';');
-                IList list = type.IsArray ? Array.CreateInstance(et, parts.Length) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < parts.Length; i++)
-                {
-                    object v = Convert(parts[i].Trim(), et, root);
-                    if (type.IsArray)
-                    {
-                        list[i] = v;
-                    }
-                    else
-                    {
-                        list.Add(v);
-                    }
-                }
-                return list;
-            }
             if (type.IsEnum)
             {
                 return Enum.Parse(type, s.Replace('|', ','), true);
@@ -431,12 +337,6 @@ namespace UnityEngine
             {
                 return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
             }
-            if (type == typeof(Color) && s.StartsWith("#"))
-            {
-                uint v = uint.Parse(s.Substring(1), NumberStyles.HexNumber);
-                v = s.Length == 7 ? (v << 8) | 0xFF : v;
-                return new Color((v >> 24) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
-            }
             string[] items = s.Split(',');
             foreach (ConstructorInfo c in type.GetConstructors())
             {
@@ -444,13 +344,6 @@ namespace UnityEngine
                 if (ps.Length == items.Length && ps.All(p => p.ParameterType.IsPrimitive))
                 {
                     return c.Invoke(ps.Select((p, i) => Convert(items[i].Trim(), p.ParameterType, root)).ToArray());
-                }
-            }
-            foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Static))
-            {
-                if (m.Name == "op_Implicit" && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsPrimitive)
-                {
-                    return m.Invoke(null, new[] { Convert(s, m.GetParameters()[0].ParameterType, root) });
                 }
             }
             throw new InvalidDataException("cannot read '" + s + "' as " + type.Name);

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Ray and UnityEngine.RaycastHit (Unity is the host and is not rebuilt).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -19,19 +18,14 @@ namespace UnityEngine
         public Vector3 origin
         {
             get => m_Origin;
-            set => m_Origin = value;
         }
 
         public Vector3 direction
         {
             get => m_Direction;
-            set => m_Direction = value.normalized;
         }
 
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
     }
 
     public struct RaycastHit
@@ -40,6 +34,5 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 }

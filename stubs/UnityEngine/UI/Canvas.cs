@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas, RenderMode, GraphicRaycaster and CanvasScaler (Unity is the host and is not rebuilt).
+// Stand-in for UnityEngine.Canvas, RenderMode and GraphicRaycaster (Unity is the host and is not rebuilt).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -18,31 +18,11 @@ namespace UnityEngine
         public Camera worldCamera;
         public float planeDistance = 100f;
         public int sortingOrder;
-        public bool overrideSorting;
-        public bool pixelPerfect;
         public float scaleFactor = 1f;
-        public float referencePixelsPerUnit = 100f;
 
         public bool isRootCanvas
         {
             get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null)
-                    {
-                        root = c;
-                    }
-                }
-                return root;
-            }
         }
 
         private void OnEnable()
@@ -95,73 +75,14 @@ namespace UnityEngine.UI
     {
         public enum BlockingObjects
         {
-            None = 0,
-            TwoD = 1,
-            ThreeD = 2,
-            All = 3
+            None = 0
         }
 
         public bool ignoreReversedGraphics = true;
         public BlockingObjects blockingObjects = BlockingObjects.None;
 
-        public override Camera eventCamera
-        {
-            get
-            {
-                Canvas canvas = GetComponent<Canvas>();
-                if (canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay)
-                {
-                    return null;
-                }
-                return canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
-            }
-        }
-
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
-        }
-    }
-
-    // Sets the canvas scale factor from the screen size, as the canvas scaler does each frame.
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode
-        {
-            ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
-        }
-
-        public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
-        public float scaleFactor = 1f;
-        public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
-        public float referencePixelsPerUnit = 100f;
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            Update();
-        }
-
-        protected virtual void Update()
-        {
-            Canvas canvas = GetComponent<Canvas>();
-            if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace)
-            {
-                return;
-            }
-            float s = scaleFactor;
-            if (uiScaleMode == ScaleMode.ScaleWithScreenSize && referenceResolution.x > 0f && referenceResolution.y > 0f)
-            {
-                // Weighted geometric mean of the width and height ratios.
-                float w = Mathf.Log(Screen.width / referenceResolution.x, 2f);
-                float h = Mathf.Log(Screen.height / referenceResolution.y, 2f);
-                s = Mathf.Pow(2f, Mathf.Lerp(w, h, matchWidthOrHeight));
-            }
-            canvas.scaleFactor = s;
-            canvas.referencePixelsPerUnit = referencePixelsPerUnit;
-            canvas.DriveRootRect();
         }
     }
 }

@@ -7,23 +7,17 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft, UpperCenter, UpperRight,
-        MiddleLeft, MiddleCenter, MiddleRight,
-        LowerLeft, LowerCenter, LowerRight
+        MiddleLeft, MiddleCenter
     }
 
     public enum FontStyle
     {
-        Normal, Bold, Italic, BoldAndItalic
+        Normal, Bold, Italic
     }
 
     public enum HorizontalWrapMode
     {
-        Wrap, Overflow
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate, Overflow
+        Wrap
     }
 }
 
@@ -41,11 +35,6 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
@@ -54,7 +43,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     // Sizes are estimated without a font: a character is fontSize/2 wide, a line fontSize*lineSpacing high.
@@ -68,9 +56,7 @@ namespace UnityEngine.UI
         public TextAnchor alignment = TextAnchor.UpperLeft;
         public float lineSpacing = 1f;
         public bool supportRichText = true;
-        public bool resizeTextForBestFit;
         public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
-        public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
 
         public virtual string text
         {
@@ -148,27 +134,13 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic, ILayoutElement
     {
-        public enum Type
-        {
-            Simple, Sliced, Tiled, Filled
-        }
-
         public Sprite sprite;
         private Sprite m_OverrideSprite;
-        public Type type = Type.Simple;
         public bool preserveAspect;
-        private float m_FillAmount = 1f;
 
         public Sprite overrideSprite
         {
             get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; }
-            set { m_OverrideSprite = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
         }
 
         public virtual float preferredWidth

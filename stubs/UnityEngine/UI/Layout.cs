@@ -54,13 +54,13 @@ namespace UnityEngine.UI
     public class LayoutElement : UIBehaviour, ILayoutElement
     {
         public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1f;
-        public float minHeight { get; set; } = -1f;
+        public float minWidth { get; } = -1f;
+        public float minHeight { get; } = -1f;
         public float preferredWidth { get; set; } = -1f;
         public float preferredHeight { get; set; } = -1f;
-        public float flexibleWidth { get; set; } = -1f;
-        public float flexibleHeight { get; set; } = -1f;
-        public int layoutPriority { get; set; } = 1;
+        public float flexibleWidth { get; } = -1f;
+        public float flexibleHeight { get; } = -1f;
+        public int layoutPriority { get; } = 1;
     }
 
     // Each property comes from the enabled ILayoutElement with the highest priority that sets it (>= 0).
@@ -423,14 +423,6 @@ namespace UnityEngine.UI
         protected override bool isVertical
         {
             get { return true; }
-        }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        protected override bool isVertical
-        {
-            get { return false; }
         }
     }
 

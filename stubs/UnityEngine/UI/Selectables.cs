@@ -13,17 +13,10 @@ namespace UnityEngine.UI
         public enum Mode
         {
             None = 0,
-            Horizontal = 1,
-            Vertical = 2,
-            Automatic = 3,
-            Explicit = 4
+            Automatic = 3
         }
 
         public Mode mode;
-        public Selectable selectOnUp;
-        public Selectable selectOnDown;
-        public Selectable selectOnLeft;
-        public Selectable selectOnRight;
 
         public static Navigation defaultNavigation
         {
@@ -37,41 +30,13 @@ namespace UnityEngine.UI
         public Navigation navigation = Navigation.defaultNavigation;
         public Graphic targetGraphic;
 
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set
-            {
-                m_Interactable = value;
-                EventSystem es = EventSystem.current;
-                if (!value && es != null && es.currentSelectedGameObject == gameObject)
-                {
-                    es.SetSelectedGameObject(null);
-                }
-            }
-        }
-
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
-
         public virtual bool IsInteractable()
         {
             return m_Interactable;
         }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current != null)
-            {
-                EventSystem.current.SetSelectedGameObject(gameObject);
-            }
-        }
     }
 
-    // A click (ExecuteEvents.pointerClickHandler with the left button) or a submit invokes onClick.
+    // A click (ExecuteEvents.pointerClickHandler with the left button) invokes onClick.
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable]
@@ -96,28 +61,16 @@ namespace UnityEngine.UI
                 Press();
             }
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-        }
     }
 
-    // Belongs to its group only while enabled; a click or submit flips isOn.
+    // Belongs to its group only while enabled; a click flips isOn.
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition
-        {
-            None,
-            Fade
-        }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
         {
         }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
         private ToggleGroup m_Group;
@@ -128,7 +81,6 @@ namespace UnityEngine.UI
 
         public ToggleGroup group
         {
-            get { return m_Group; }
             set
             {
                 m_Group = value;
@@ -214,11 +166,6 @@ namespace UnityEngine.UI
                 InternalToggle();
             }
         }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            InternalToggle();
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -252,25 +199,9 @@ namespace UnityEngine.UI
         {
             return Toggles.Exists(t => t.isOn);
         }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            return Toggles.FindAll(t => t.isOn);
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in Toggles.ToArray())
-            {
-                t.Set(false, sendCallback);
-            }
-            allowSwitchOff = old;
-        }
     }
 
-    // value is kept within [minValue, maxValue] (rounded with wholeNumbers); a change invokes onValueChanged.
+    // value is kept within [minValue, maxValue] (rounded with m_WholeNumbers); a change invokes onValueChanged.
     public class Slider : Selectable
     {
         [Serializable]
@@ -286,20 +217,12 @@ namespace UnityEngine.UI
 
         public float minValue
         {
-            get { return m_MinValue; }
             set { m_MinValue = value; Set(m_Value, true); }
         }
 
         public float maxValue
         {
-            get { return m_MaxValue; }
             set { m_MaxValue = value; Set(m_Value, true); }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value, true); }
         }
 
         public virtual float value
@@ -350,7 +273,6 @@ namespace UnityEngine.UI
         public RectTransform content;
         public RectTransform viewport;
         public bool horizontal = true;
-        public bool vertical = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
         [NonSerialized]
@@ -359,17 +281,11 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalized(value.x, 0);
-                SetNormalized(value.y, 1);
-            }
         }
 
         public float horizontalNormalizedPosition
         {
             get { return GetNormalized(0); }
-            set { SetNormalized(value, 0); }
         }
 
         public float verticalNormalizedPosition
