@@ -114,7 +114,7 @@ namespace UMP.Wrapper
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         private delegate IntPtr libvlc_media_new_path_sign(IntPtr p_instance, [MarshalAs(UnmanagedType.LPStr)] string path);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        private delegate IntPtr libvlc_media_add_option_sign(IntPtr p_md, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPStr)] string[] options);
+        private delegate void libvlc_media_add_option_sign(IntPtr p_md, [MarshalAs(UnmanagedType.LPStr)] string options);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         private delegate void libvlc_media_release_sign(IntPtr libvlc_media_inst);
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -617,10 +617,11 @@ namespace UMP.Wrapper
         /// Add an option to the media.
         /// </summary>
         /// <param name="p_md">the media descriptor</param>
-        /// <param name="options">the options (as a string)</param>
+        /// <param name="options">the options, each one a string that libvlc takes on its own</param>
         public void MediaAddOption(IntPtr p_md, string[] options)
         {
-            _libvlc_media_add_option(p_md, options);
+            foreach (string option in options)
+                _libvlc_media_add_option(p_md, option);
         }
 
         /// <summary>

@@ -47,6 +47,16 @@ public class LibVLCTests
     }
 
     [Fact]
+    public void MediaOptionsReachLibvlcOneByOne()
+    {
+        string path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "tone.wav");
+        File.WriteAllBytes(path, MakeWav());
+        var r = Play(path, ":meta-artist=Lesson", ":meta-title=Tone");
+        Assert.Equal(lib_state.Ended, r.End);
+        Assert.Equal("Tone", r.Title);
+    }
+
+    [Fact]
     public void GetMethodOfMissingExportThrows()
     {
         IntPtr lib = LibLoaderHelper.Load(LibVLC.GetLibName, true, null, ".5");
@@ -55,12 +65,13 @@ public class LibVLCTests
         LibLoaderHelper.Unload(lib);
     }
 
-    private static (lib_state[] States, lib_state End, long Length, int Frames, byte[] Pixels) Play(string path)
+    private static (lib_state[] States, lib_state End, long Length, int Frames, byte[] Pixels, string Title) Play(string path, params string[] options)
     {
         LibVLC vlc = LibVLC.Instance;
         string[] args = { "--aout=dummy", "--vout=dummy", "--no-xlib", "--quiet" };
         IntPtr instance = vlc.New(args.Length, args);
         IntPtr media = vlc.MediaNewPath(instance, path);
+        vlc.MediaAddOption(media, options);
         IntPtr player = vlc.MediaPlayerNew(instance);
         vlc.MediaPlayerSetMedia(player, media);
         // The state at each event: Playing, then Ended or Error.
@@ -90,6 +101,7 @@ public class LibVLCTests
         Assert.True(done.Wait(10000));
         long length = vlc.MediaPlayerGetLength(player);
         vlc.MediaPlayerStop(player);
+        string title = Marshal.PtrToStringAnsi(vlc.MediaGetMeta(media, lib_meta.Title));
         var pixels = new byte[W * H * 4];
         Marshal.Copy(frame, pixels, 0, pixels.Length);
         vlc.MediaPlayerRelease(player);
@@ -99,7 +111,7 @@ public class LibVLCTests
         GC.KeepAlive(onEvent);
         GC.KeepAlive(onLock);
         GC.KeepAlive(onDisplay);
-        return (states.ToArray(), states.Last(), length, frames, pixels);
+        return (states.ToArray(), states.Last(), length, frames, pixels, title);
     }
 
     // 0.5 s of 8-bit mono PCM at 8 kHz.
