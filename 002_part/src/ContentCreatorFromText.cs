@@ -88,7 +88,8 @@ public class ContentCreatorFromText : MonoBehaviour
 				{
 					string tableContent = string.Empty;
 					//+= until we hit the end of the table (which requires us to increase the counter to go all the way past the end of the table
-					for(; i < lines.Length && !lines[i].StartsWith("[/Table]"); i++)
+					// The closing tag may stand anywhere in its line: on the table's own line or indented.
+					for(; i < lines.Length && !lines[i].Contains("[/Table]"); i++)
 					{
 						tableContent += lines[i];
 					}
@@ -107,9 +108,9 @@ public class ContentCreatorFromText : MonoBehaviour
 					sliderGO.name = "SliderInfo";
 					Regex r = new Regex(@"\[Init:(.+?)\]");
 					// A [Slider] line must carry an [Init:x] float. Without it, float.Parse gets
-					// an empty string and throws. Parsing follows the current culture's decimal
-					// separator.
-					sliderGO.GetComponent<Slider>().value = float.Parse(r.Match(currLine.Trim()).Groups[1].ToString());
+					// an empty string and throws. Lesson data writes the decimal separator as a dot,
+					// whatever the device's culture.
+					sliderGO.GetComponent<Slider>().value = float.Parse(r.Match(currLine.Trim()).Groups[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 					r = new Regex(@"\[Slider:(.+?)\]");
 					string tableID = r.Match(currLine.Trim()).Groups[1].ToString();
 					// Callers parent every returned element as a RectTransform, so controls are
@@ -266,7 +267,8 @@ public class ContentCreatorFromText : MonoBehaviour
 		foreach(Match match in rowRegex.Matches(realSource))
 		{
 			List<string> row = new List<string>();
-			Regex cellRegex = new Regex(@"\[td\](.+?)\[/td\]");
+			// A cell may be empty: [td][/td].
+			Regex cellRegex = new Regex(@"\[td\](.*?)\[/td\]");
 			foreach(Match cell in cellRegex.Matches(match.Groups[1].ToString()))
 			{
 				row.Add(cell.Groups[1].ToString());

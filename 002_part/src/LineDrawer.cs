@@ -140,14 +140,19 @@ public class LineDrawer : MonoBehaviour
 		}
 	}
 
-	/// On every Update, calls UpdatePoints() if the line is currently enabled
+	/// On every Update, calls UpdatePoints() if the line is currently enabled or has two active references again
 	void Update ()
 	{
 		// This counts every list entry, inactive ones included; TreatPoints then counts only
 		// active ones.
 		if (references.Count > 1) {
 
-			if (lineDraw.enabled) {
+			// An arrow head asked for after Start is built as a reload builds it.
+			if (makeArrowHead && arrowLR == null) {
+				Reload ();
+			}
+
+			if (lineDraw.enabled || ReferenceCount () > 1) {
 				UpdatePoints ();
 			}
 
@@ -224,6 +229,11 @@ public class LineDrawer : MonoBehaviour
 	/// Applies the material to the geometry
 	protected void PrepareMaterial ()
 	{
+		// The copy made by an earlier call is no longer used.
+		if (appliedMaterial != null) {
+			DestroyImmediate (appliedMaterial);
+		}
+
 		if (lineMaterial != null) {
 			// A copy keeps per-line tiling and offset changes off the shared lineMaterial asset.
 			appliedMaterial = CopyMaterial (lineMaterial);

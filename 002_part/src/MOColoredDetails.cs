@@ -62,9 +62,8 @@ public class MOColoredDetails : MonoBehaviour {
 
     public void ShowDetails() {
         Initialize();
-        // Always uses blue, not the current detailColor, so a second call toggles off only while
-        // blue is showing.
-        ShowDetails(Color.blue);
+        // Uses the current detailColor, so a second call toggles the details off.
+        ShowDetails(detailColor);
     }
 
     public void ShowDetails(Color c) {

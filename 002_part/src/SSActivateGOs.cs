@@ -8,7 +8,7 @@ public class SSActivateGOs : StepSetupObj
     public override void EnterStep()
     {
 		foreach (GameObject go in objectsToActivate) {
-            // Null entries are only logged on enter; ExitStep does not check for them.
+            // Null entries are only logged on enter; ExitStep skips them.
             if (go == null)
                 Debug.LogWarning("NULL GO " + name);
             else if (go.activeSelf == deactivate)
@@ -19,7 +19,7 @@ public class SSActivateGOs : StepSetupObj
     public override void ExitStep()
     {
 		foreach (GameObject go in objectsToActivate) {
-            if (go.activeSelf != deactivate)
+            if (go != null && go.activeSelf != deactivate)
                 go.SetActive(deactivate);
 		}
     }

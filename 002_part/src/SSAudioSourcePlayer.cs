@@ -10,7 +10,9 @@ public class SSAudioSourcePlayer : StepSetupObj
 
     public override void EnterStep()
     {
-        // Started by name so ExitStep can stop it by the same name.
+        // Started by name so ExitStep can stop it by the same name. A sequence still running (on a
+        // refresh) is stopped first, so the source never plays two at once.
+        this.StopCoroutine("PlayAllClips");
         this.StartCoroutine("PlayAllClips");
     }
 

@@ -160,11 +160,27 @@ public class ContentPanelTests : LessonTest
     [Fact]
     public void MarkupRules()
     {
-        Scene("a[Action]x[/Action] b[Action]y[/Action]\n[Unknown]\n[Checkbox:c][Prefab:MOInfoCheckbox][Init:FALSE][Title:T]\n"
-            + "[Table]\n[tr][td]go[Action]z[/Action][/td][/tr]\n[/Table]");
+        // Lesson data writes decimals with a dot, also on a device whose culture writes a comma.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Scene("a[Action]x[/Action] b[Action]y[/Action]\n[Unknown]\n[Checkbox:c][Prefab:MOInfoCheckbox][Init:FALSE][Title:T]\n"
+                + "[Table]\n[tr][td]go[Action]z[/Action][/td][/tr]\n[/Table]\n[Table][tr][td][/td][td]b[/td][/tr][/Table]\nAfter\n"
+                + "[Table]\n[tr][td]c[/td][/tr]\n  [/Table]\n[Slider:s][Init:2.5]");
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
         List<Transform> panel = Panel();
-        // Two actions in a line make no button; an unknown tag is left out.
-        Assert.Equal(new[] { "ContentText", "c", "ContentTable", "ContentText" }, panel.Select(t => t.name));
+        // Two actions in a line make no button; an unknown tag is left out. A table may close on its own line
+        // or on an indented one, and its cells may be empty.
+        Assert.Equal(new[] { "ContentText", "c", "ContentTable", "ContentText", "ContentTable", "ContentText", "ContentText",
+            "ContentTable", "ContentText", "s" }, panel.Select(t => t.name));
+        Assert.Equal(new[] { "", "b" }, panel[4].GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Equal("After\n", panel[6].GetComponent<Text>().text);
+        Assert.Equal(2.5f, panel[9].GetComponent<Slider>().value);
         Assert.Equal("a[Action]x[/Action] b[Action]y[/Action]\n", panel[0].GetComponent<Text>().text);
         Assert.Null(panel[0].GetComponent<Button>());
         Assert.False(panel[1].GetComponent<Toggle>().isOn);

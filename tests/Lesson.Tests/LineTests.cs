@@ -27,6 +27,11 @@ public class LineTests : LessonTest
         Engine.Step();
         Assert.Equal(new[] { a.transform.position, b.transform.position }, Positions());
         Near(new Vector3(0.5f, 0.5f, 0f), drawer.textAnchor.transform.position);
+
+        // An arrow head asked for after the start is there from the next frame.
+        drawer.makeArrowHead = true;
+        Engine.Step();
+        Assert.Equal(b.transform.position, drawer.transform.Find("ArrowHead").GetComponent<LineRenderer>().GetPosition(1));
     }
 
     [Fact]
@@ -60,6 +65,11 @@ public class LineTests : LessonTest
         b.SetActive(false);
         Engine.Step();
         Assert.False(line.enabled);
+        // The line comes back with its second reference.
+        b.SetActive(true);
+        Engine.Step();
+        Assert.True(line.enabled);
+        Assert.Equal(new[] { a.transform.position, b.transform.position }, Positions());
     }
 
     [Fact]

@@ -21,7 +21,8 @@ public class StepActionsTests : LessonTest
         painted.material.mainTexture = plain;
         StepSetupObjs a = LessonScene.Step<SSActivateGOs>("A", s =>
         {
-            s.objectsToActivate = new[] { shown };
+            // An unassigned entry is skipped on enter and on exit.
+            s.objectsToActivate = new[] { null, shown };
             Add<SSActivateGOs>(s, h => { h.objectsToActivate = new[] { hidden }; h.deactivate = true; });
             Add<SSSetTransformPosition>(s, p => { p.target = moved.transform; p.position = new Vector3(1, 2, 3); p.rotation = Quaternion.Euler(0, 90, 0); p.fixate = true; });
             Add<SSChangeMaterial>(s, m => m.setups = new[] { new StepMaterialSetup { renderer = swapped, mat = glass } });
@@ -74,6 +75,14 @@ public class StepActionsTests : LessonTest
         Assert.Equal(Green, mesh.sharedMaterial.color);
         highlight.Highlight(Green);
         Assert.Same(original, mesh.sharedMaterial);
+
+        // The details show in the colour set on them, and a second call takes them off.
+        MOColoredDetails details = heart.GetComponent<MOColoredDetails>();
+        details.detailColor = Red;
+        details.ShowDetails();
+        Assert.Equal(Red, detail.sharedMaterial.GetColor("_OutlineColor"));
+        details.ShowDetails();
+        Assert.False(detail.gameObject.activeSelf);
     }
 
     [Fact]
@@ -121,7 +130,12 @@ public class StepActionsTests : LessonTest
         Transform copy = MainCameraManager.mainCam.transform.Find("Marker(Clone)");
         Assert.NotNull(copy);
         Assert.Same(first, voice.clip);
-        Engine.Run(61);
+        Engine.Run(30);
+        // A refresh halfway through the first clip starts the clips over, one sequence on the source.
+        a.setupObjs[0].GetComponent<SSAudioSourcePlayer>().RefreshStep();
+        Engine.Run(40);
+        Assert.Same(first, voice.clip);
+        Engine.Run(45);
         Assert.Same(second, voice.clip);
         Assert.True(voice.isPlaying);
 
