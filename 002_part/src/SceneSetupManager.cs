@@ -178,13 +178,18 @@ public class SceneSetupManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Removing steps does not change selected, which can then point at another step or past the
-	/// end of the list.
+	/// Removing a step at or before the selected one moves selected back by one, so it keeps its
+	/// step, or takes the one before a removed selected step, and stays within the list.
 	/// </summary>
 	public static void RemoveStepSetups(List<StepSetupObjs> steps)
 	{
 		foreach(StepSetupObjs step in steps)
 		{
+			int index = instance.steps.IndexOf(step.stepID);
+			if(index >= 0 && index <= instance.selected && instance.selected > 0)
+			{
+				instance.selected --;
+			}
 			instance.steps.Remove(step.stepID);
 		}
 	}

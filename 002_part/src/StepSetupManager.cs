@@ -17,6 +17,7 @@ public class StepSetupManager : MonoBehaviour
     private string lastSelected = string.Empty;
     private bool selecting;
     private string pendingStepID;
+    private bool initialized;
 
     //Singleton stuff
     #region Singleton
@@ -68,6 +69,11 @@ public class StepSetupManager : MonoBehaviour
 
     void Init()
     {
+        // An added component has already run Init from its own Awake when AddComponent returns.
+        if (initialized)
+            return;
+        initialized = true;
+
         if (sceneSetup == null)
             sceneSetup = new List<StepSetupObjs>();
 
@@ -226,7 +232,8 @@ public class StepSetupManager : MonoBehaviour
         StepSetupObjs ssSelected = null;
         foreach (var ss in sceneSetup)
         {
-            if (ss.stepID == lastSelected)
+            // The first setup of a repeated ID is the one used, as in Init.
+            if (ss.stepID == lastSelected && ssSelected == null)
                 ssSelected = ss;
         }
 

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 /// </summary>
 public class VPSelectFadeAndTeleport : VPSelectHandler {
 
-    private float blinkDownTime = 0.006f;
-    private float blinkUpTime = 0.004f;
+    private float blinkDownTime = 0.6f;
+    private float blinkUpTime = 0.4f;
     private float tweenDistanceTolerance = 0.01f;
     private bool blinking;
     private GameObject fadeGO;

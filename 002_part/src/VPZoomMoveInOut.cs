@@ -15,11 +15,12 @@ public class VPZoomMoveInOut : VPZoomHandler {
     }
     public override void UpdateZoom(float delta) {
         float distRange = myViewpoint.maxObservationDistance - myViewpoint.minObservationDistance;
-        // A positive delta moves toward the focus. A step bigger than the current distance can go
-        // past the focus and flip the direction before the clamp.
+        // A positive delta moves toward the focus. A step bigger than the current distance stops
+        // short of the focus instead of passing it, on the side the camera was.
+        float step = Mathf.Min(distRange * percZoomPerScreenSpread * delta, Vector3.Distance(MainCameraManager.camHolderTransform.position, focus.position) * 0.99f);
         MainCameraManager.camHolderTransform.position = 
             MainCameraManager.camHolderTransform.position - 
-            (MainCameraManager.camHolderTransform.position - focus.position).normalized * distRange * percZoomPerScreenSpread * delta;
+            (MainCameraManager.camHolderTransform.position - focus.position).normalized * step;
         EnsureCorrectLimits();
     }
 

@@ -158,15 +158,16 @@ public class CameraTests : LessonTest
         Engine.Step();
         GameObject fade = MainCameraManager.GetVisualFeedbackGO(Feedback.FADEOUT_PANEL);
         MainCameraManager.SelectViewpoint(b);
-        Engine.Step(0.003f);
+        // At 60 frames a second: 0.6 s to black, the jump, then 0.4 s back.
+        Engine.Run(18);
         Assert.True(fade.activeSelf);
         Assert.Equal(0.6f, fade.GetComponent<Image>().color.a, 3);
         Near(new Vector3(0f, 0f, -2f), Cam.position);
-        Engine.Step(0.005f);
+        Engine.Run(18);
         Near(new Vector3(4f, 0f, -2f), Cam.position);
-        Engine.Step(0.002f);
+        Engine.Run(12);
         Assert.Equal(0.5f, fade.GetComponent<Image>().color.a, 3);
-        Engine.Step(0.01f);
+        Engine.Run(13);
         Assert.False(fade.activeSelf);
 
         // Already in place: no fade.
@@ -202,14 +203,24 @@ public class CameraTests : LessonTest
         Assert.True(Shown(Feedback.LIMITED_ROTATION_DOWN));
 
         // Two fingers spreading by 800 px: a pinch of 0.625 screen moves in past the minimum distance.
-        for (int i = 0; i < 3; i++)
+        void Spread()
         {
-            float half = i < 2 ? 50f : 450f;
-            Input.SetTouches(new Touch { position = new Vector2(640f - half, 360f) }, new Touch { fingerId = 1, position = new Vector2(640f + half, 360f) });
+            for (int i = 0; i < 3; i++)
+            {
+                float half = i < 2 ? 50f : 450f;
+                Input.SetTouches(new Touch { position = new Vector2(640f - half, 360f) }, new Touch { fingerId = 1, position = new Vector2(640f + half, 360f) });
+                Engine.Step();
+            }
+            Input.SetTouches();
             Engine.Step();
         }
+        Spread();
         Assert.Equal(1f, Cam.position.magnitude, 3);
         Assert.True(Shown(Feedback.LIMITED_ZOOM_IN));
+        // Again at the minimum: a step longer than the distance stops short of the focus, on the camera's side.
+        Vector3 nearest = Cam.position;
+        Spread();
+        Near(nearest, Cam.position);
     }
 
     [Fact]

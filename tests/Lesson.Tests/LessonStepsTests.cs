@@ -63,6 +63,14 @@ public class LessonStepsTests : LessonTest
     }
 
     [Fact]
+    public void AManagerObjectWithoutItsScriptGetsOneManager()
+    {
+        new GameObject("StepSetupManager");
+        Assert.Equal(string.Empty, StepSetupManager.GetLastSetupDone());
+        Assert.Single(GameObject.Find("StepSetupManager").GetComponents<SceneSetupManager>());
+    }
+
+    [Fact]
     public void AnAdditiveSceneAddsItsStepsAndTheyLeaveWithIt()
     {
         LessonScene.CameraRig();
