@@ -15,8 +15,9 @@ public class ZalreviaKey : MonoBehaviour
     public bool                                 allowRigidBodyThrow = false;
     public bool                                 hideLaserWhenHeld = false;
 
-    List<Vector3>                               lastPositions;
-    List<Quaternion>                            lastRotations;
+    // Empty unless throwing is allowed; a key thrown or falling without it has no recorded path.
+    List<Vector3>                               lastPositions = new List<Vector3>();
+    List<Quaternion>                            lastRotations = new List<Quaternion>();
     /// <summary>
     /// Number of recent frames kept for throw velocity; four positions give three per-frame deltas.
     /// </summary>
@@ -33,6 +34,7 @@ public class ZalreviaKey : MonoBehaviour
     public float                                moveTweenTime = 0.5f;
 
     public float                                timeToReturnAfterThrow = 3.0f;
+    Coroutine                                   returnAfterThrow;
     float                                       userForce = 60;
     float                                       maxThrowVelocity = 15;
 
@@ -114,11 +116,14 @@ public class ZalreviaKey : MonoBehaviour
 
                 // The ray runs from the current position toward the oldest recorded one, roughly
                 // back along the flight path.
-                bool success = receiver.TryToSetKey(this, new Ray(transform.position, lastPosition), 0, rigidBodyFit : true);
+                bool success = receiver.TryToSetKey(this, new Ray(transform.position, lastPosition - transform.position), 0, rigidBodyFit : true);
 
                 if(success == true)
                 {
                     myReceiver = receiver;
+                    // A fitted key no longer returns from its throw.
+                    if(returnAfterThrow != null)
+                        StopCoroutine(returnAfterThrow);
 
                     foreach(OnKeyFitEvents fitEvent in fitEvents)
                     {
@@ -265,7 +270,7 @@ public class ZalreviaKey : MonoBehaviour
 
         // A value of 0 or less leaves the thrown key where it lands.
         if(timeToReturnAfterThrow > 0.0f)
-            StartCoroutine(MoveKeyTowardsTarget(originalPlace,timeToReturnAfterThrow,moveTweenTime,false));
+            returnAfterThrow = StartCoroutine(MoveKeyTowardsTarget(originalPlace,timeToReturnAfterThrow,moveTweenTime,false));
     }
 
     ZalreviaReceiver CheckIfReceiverHit(Ray ray)

@@ -73,6 +73,35 @@ public class KeyReceiverTests : LessonTest
     }
 
     [Fact]
+    public void AKeyThatFallsOrIsThrownOntoAMatchingReceiverFitsThereAndStays()
+    {
+        ZalreviaReceiver recv = Scene(-0.2f);
+        List<Ray> rays = new List<Ray>();
+        recv.onKeyFitted.AddListener((k, ray, button) => rays.Add(ray));
+        Collision hit = new Collision(recv.GetComponent<Collider>());
+
+        // Not thrown nor sent home: dropped in the open it falls, and it fits where it lands.
+        ZalreviaKey dropped = Key("gear", 0.2f, 0f, k => { k.returnToOriginal = false; k.gameObject.AddComponent<Rigidbody>().isKinematic = true; });
+        LessonScene.Drag(0, Point(dropped), new Vector2(640f, 80f));
+        Assert.False(dropped.GetComponent<Rigidbody>().isKinematic);
+        dropped.OnCollisionEnter(hit);
+        Engine.Run(60);
+        Assert.True(Near(recv.endFit.position, dropped.transform.position));
+        dropped.RemoveKey();
+        Engine.Run(60);
+
+        // Thrown: the fit's ray runs back along the flight path, and the key stays fitted past its return time.
+        ZalreviaKey thrown = Key("gear", 0f, 0.2f, k => { k.allowRigidBodyThrow = true; k.gameObject.AddComponent<Rigidbody>(); });
+        Vector3 start = thrown.transform.position;
+        LessonScene.Drag(0, Point(thrown), new Vector2(640f, 80f));
+        thrown.OnCollisionEnter(hit);
+        Assert.True(Vector3.Dot((start - thrown.transform.position).normalized, rays[1].direction) > 0.99f);
+        Engine.Run(240);
+        Assert.True(Near(recv.endFit.position, thrown.transform.position));
+        Assert.Equal(new[] { "picked", "fit", "removed", "picked", "fit" }, log);
+    }
+
+    [Fact]
     public void SSOnEnterRemoveKeySendsAFittedKeyHomeEvenWhenTheReceiverLocksIt()
     {
         ZalreviaReceiver recv = Scene(-0.2f, false);
@@ -113,7 +142,7 @@ public class KeyReceiverTests : LessonTest
         return recv;
     }
 
-    ZalreviaKey Key(string tag, float x, float z = 0f)
+    ZalreviaKey Key(string tag, float x, float z = 0f, System.Action<ZalreviaKey> setup = null)
     {
         GameObject go = Box("Key", x, z);
         go.AddComponent<DragGOWithinBounds>();
@@ -126,6 +155,7 @@ public class KeyReceiverTests : LessonTest
             new OnKeyFitEvents { requiredReceiverTag = "glass", SSToExecuteEnter = new[] { Holder("fitGlass") } }
         };
         key.removeEvents = new[] { new OnKeyRemoveEvents { requiredReceiverTag = "metal", SSToExecuteEnter = new[] { Holder("removed") } } };
+        setup?.Invoke(key);
         go.SetActive(true);
         Engine.Step();
         return key;
