@@ -425,8 +425,8 @@ public class ContentMenu : MonoBehaviour
 			//pt
 			encodedStr.Append("\t<language type=\"PT\">");
 			// Angle brackets are stored as braces so rich text does not break the XML;
-			// GetContentFromText swaps them back.
-			encodedStr.Append(ptDic[key].TrimEnd().Replace("<", "{").Replace(">", "}"));
+			// GetContentFromText swaps them back. Ampersands are escaped for the XML.
+			encodedStr.Append(ptDic[key].TrimEnd().Replace("&", "&amp;").Replace("<", "{").Replace(">", "}"));
 			encodedStr.Append("\n\t</language>\n");
 
 			//en
@@ -435,7 +435,7 @@ public class ContentMenu : MonoBehaviour
 			{
 				if(enDic.ContainsKey(key))
 				{
-					encodedStr.Append(enDic[key].TrimEnd().Replace("<", "{").Replace(">", "}"));
+					encodedStr.Append(enDic[key].TrimEnd().Replace("&", "&amp;").Replace("<", "{").Replace(">", "}"));
 				}
 			}
 			encodedStr.Append("\n\t</language>\n");
@@ -446,7 +446,7 @@ public class ContentMenu : MonoBehaviour
 			{
 				if(esDic.ContainsKey(key))
 				{
-					encodedStr.Append(esDic[key].TrimEnd().Replace("<", "{").Replace(">", "}"));
+					encodedStr.Append(esDic[key].TrimEnd().Replace("&", "&amp;").Replace("<", "{").Replace(">", "}"));
 				}
 			}
 			encodedStr.Append("\n\t</language>\n");

@@ -75,12 +75,12 @@ public class GORotateWhenDragged : MonoBehaviour
 
 	void OnEnable()
 	{
-		origDirection = this.transform.forward;
 		if (initialized) {
 			if (restartOnEnable) {
 				this.transform.rotation = startRot;
 			}
 		}
+		origDirection = this.transform.forward;
 	}
 
 	/// <summary>

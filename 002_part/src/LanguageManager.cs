@@ -213,23 +213,22 @@ public class LanguageManager
                     {
                         languageMessage.defaultMessage = languages[i].InnerText;
                     }
+                }
+            }
 
-                    // With no default yet, EN stands in, else the first stored language. A later
-                    // untyped child still replaces it.
-                    if (languageMessage.defaultMessage == null || languageMessage.defaultMessage == string.Empty)
+            // With no untyped child, EN stands in, else the first stored language.
+            if (languageMessage.defaultMessage == null || languageMessage.defaultMessage == string.Empty)
+            {
+                if (languageMessage.messageByLang.ContainsKey("EN"))
+                {
+                    languageMessage.defaultMessage = languageMessage.messageByLang["EN"];
+                }
+                else
+                {
+                    foreach (KeyValuePair<string, string> kvp in languageMessage.messageByLang)
                     {
-                        if (languageMessage.messageByLang.ContainsKey("EN"))
-                        {
-                            languageMessage.defaultMessage = languageMessage.messageByLang["EN"];
-                        }
-                        else
-                        {
-                            foreach (KeyValuePair<string, string> kvp in languageMessage.messageByLang)
-                            {
-                                languageMessage.defaultMessage = kvp.Value;
-                                break;
-                            }
-                        }
+                        languageMessage.defaultMessage = kvp.Value;
+                        break;
                     }
                 }
             }

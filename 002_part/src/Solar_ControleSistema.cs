@@ -91,16 +91,20 @@ public class Solar_ControleSistema : MonoBehaviour
 				escalador.escaladores.Add(scale);
 				planeta.escalador = scale;
 			}
-			// Assumes each element has an orbitor; an element without one fails here.
+			// Only an element with an orbitor has a trail.
+			if (orbit == null)
+			{
+				continue;
+			}
 			planeta.trilha = orbit.gameObject.GetComponent<Solar_OrbitorDesenho>();
 			if (desenharTrilha && planeta.trilha == null)
 			{
 				planeta.trilha = orbit.gameObject.AddComponent<Solar_OrbitorDesenho>();
 				planeta.trilha.resolution = resolucaoTrilha;
 				planeta.trilha.targetMaterial = materialTrilha;
-				// Initial width is divided by the scale factor; AtualizarTrilhas later replaces it
-				// with a width multiplied by the actual local scale.
-				planeta.trilha.width = tamTrilha / planeta.escalador.escala;
+				// Initial width is divided by the scale factor, if there is a scaler; AtualizarTrilhas
+				// later replaces it with a width multiplied by the actual local scale.
+				planeta.trilha.width = planeta.escalador != null ? tamTrilha / planeta.escalador.escala : tamTrilha;
 			}
 		}
 		// Size runs before distance, and each one reapplies trail widths from the new planet

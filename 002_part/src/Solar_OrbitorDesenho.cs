@@ -62,11 +62,12 @@ public class Solar_OrbitorDesenho : MonoBehaviour
 			lastWidth = width;
 		}
 
-		// Only two points are filled in the one-day mode; the rest keep previous positions.
 		lineRenderer.positionCount = resolution;
 
+		// The one-day mode draws just two points.
 		if (apenasUmDia)
 		{
+			lineRenderer.positionCount = 2;
 			lineRenderer.SetPosition(0, Vector3.zero);
 			lineRenderer.SetPosition(1, orbitor.Posicao(dias));
 		}

@@ -26,6 +26,7 @@ public class UIGridCellSizeController : MonoBehaviour {
         if(myGrid == null){
             Debug.LogError("No grid on grid cell size controller game object. Disabling self.");
             this.enabled = false;
+            return;
         }
 
         // Portrait is checked once here for the constraint count; rotating later changes the cell

@@ -163,8 +163,6 @@ public class VRInputManager : MonoBehaviour
 			swipe.swipeStartTime = Time.time;
 		} else if (device.GetTouchUp (Valve.VR.EVRButtonId.k_EButton_Axis0)) {
 			swipe.trackingSwipe = false;
-
-			swipe.trackingSwipe = true;
 			swipe.checkSwipe = true;
 		} else if (swipe.trackingSwipe) {
 			swipe.swipeEndPos = device.GetAxis (Valve.VR.EVRButtonId.k_EButton_Axis0); 

@@ -329,6 +329,10 @@ public class ZalreviaTutorHandler : MonoBehaviour {
 	//use this function to remove individual states on an experience
 	public static void RemoveTutorStates(ZalreviaTutorState[] statesToRemove){
 		if(instance == null){return;}
+
+		if(instance.statesByID == null){
+			instance.InitializeStates();
+		}
 		
 		foreach (ZalreviaTutorState state in statesToRemove)
 		{

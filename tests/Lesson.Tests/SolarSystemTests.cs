@@ -42,7 +42,7 @@ public class SolarSystemTests : LessonTest
         });
     }
 
-    void Build(params Solar_Orbitor[] extra)
+    void Build(params Component[] extra)
     {
         LessonScene.CameraRig();
         LessonScene.Steps(LessonScene.Step<SSStub>("Earth"), LessonScene.Step<SSStub>("Mars"));
@@ -54,7 +54,7 @@ public class SolarSystemTests : LessonTest
             s.gameObject.AddComponent<Solar_ControleEscala>();
             s.materialTrilha = new Material(Shader.Find("Unlit/Color"));
             s.planetas.Add(new Solar_ControleSistema.Planeta { nome = "Earth", elemento = earth.gameObject });
-            foreach (Solar_Orbitor o in extra)
+            foreach (Component o in extra)
             {
                 s.planetas.Add(new Solar_ControleSistema.Planeta { nome = o.name, elemento = o.gameObject });
             }
@@ -164,7 +164,12 @@ public class SolarSystemTests : LessonTest
         Solar_Orbitor moon = Planet("Moon", 1f, 90f);
         Solar_Orbitor comet = Planet("Comet", 10f, 9f);
         comet.excentricidade = 0.5f;
-        Build(moon, comet);
+        // A body with no scaler still gets its trail; an element with no orbitor gets none.
+        Solar_Orbitor probe = Make<Solar_Orbitor>("Probe", o => o.eixoMaior = 5f);
+        Transform rock = new GameObject("Rock").transform;
+        Build(moon, comet, probe, rock);
+        Assert.Equal(0.0001f, probe.GetComponent<Solar_OrbitorDesenho>().width);
+        Assert.Null(rock.GetComponent<Solar_OrbitorDesenho>());
         moon.corpoPai = earth;
         // An object shown under the moon opens its trail; hiding it closes the trail again.
         GameObject open = LessonScene.Child(moon.gameObject, "Open");
@@ -198,6 +203,11 @@ public class SolarSystemTests : LessonTest
         loose.gameObject.SetActive(false);
         Engine.Step();
         Assert.True(loose == null);
+
+        // A one-day trail holds just its two points.
+        comet.GetComponent<Solar_OrbitorDesenho>().apenasUmDia = true;
+        Engine.Step();
+        Assert.Equal(2, comet.GetComponent<LineRenderer>().positionCount);
 
         system.Edit();
         float day = mover.diaAtual;
