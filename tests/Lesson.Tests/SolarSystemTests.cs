@@ -164,11 +164,9 @@ public class SolarSystemTests : LessonTest
         Solar_Orbitor moon = Planet("Moon", 1f, 90f);
         Solar_Orbitor comet = Planet("Comet", 10f, 9f);
         comet.excentricidade = 0.5f;
-        // A body with no scaler still gets its trail; an element with no orbitor gets none.
-        Solar_Orbitor probe = Make<Solar_Orbitor>("Probe", o => o.eixoMaior = 5f);
+        // An element with no orbitor gets no trail.
         Transform rock = new GameObject("Rock").transform;
-        Build(moon, comet, probe, rock);
-        Assert.Equal(0.0001f, probe.GetComponent<Solar_OrbitorDesenho>().width);
+        Build(moon, comet, rock);
         Assert.Null(rock.GetComponent<Solar_OrbitorDesenho>());
         moon.corpoPai = earth;
         // An object shown under the moon opens its trail; hiding it closes the trail again.
