@@ -5,7 +5,7 @@ using Xunit;
 using Feedback = MainCameraManager.VisualFeedbackType;
 
 /// <summary>
-/// Job 3: the camera and render settings steps. Job 7: viewpoints and the camera manager.
+/// The camera and render settings steps, viewpoints and the camera manager.
 /// </summary>
 public class CameraTests : LessonTest
 {

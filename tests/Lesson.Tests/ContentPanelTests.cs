@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 4: the lesson text panel shows what a step's markup builds; its width, font size and colour scheme.
+/// The lesson text panel shows what a step's markup builds; its width, font size and colour scheme.
 /// </summary>
 public class ContentPanelTests : LessonTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: the dial turns, scales and raises its object from its keys, the arrow keys and the controller, and
+/// The dial turns, scales and raises its object from its keys, the arrow keys and the controller, and
 /// SSSetDialVariables tweens it.
 /// </summary>
 public class DialTests : LessonTest

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 9: keys picked up and dropped with the mouse through InputManager fit receivers with a matching tag.
+/// Keys picked up and dropped with the mouse through InputManager fit receivers with a matching tag.
 /// </summary>
 public class KeyReceiverTests : LessonTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 1: the step holders are entered, exited, refreshed and interrupted as the steps are selected.
+/// The step holders are entered, exited, refreshed and interrupted as the steps are selected.
 /// </summary>
 public class LessonStepsTests : LessonTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 13: LineDrawer draws a line or an arrow through its active references and places its text anchor.
+/// LineDrawer draws a line or an arrow through its active references and places its text anchor.
 /// </summary>
 public class LineTests : LessonTest
 {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 17: the MaterialUI examples: input field validators, app bar colours, time and date pickers.
+/// The MaterialUI examples: input field validators, app bar colours, time and date pickers.
 /// </summary>
 public class MaterialUIExampleTests : LessonTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 14: the small behaviours that move, turn, animate, switch off and signal scene objects.
+/// The small behaviours that move, turn, animate, switch off and signal scene objects.
 /// </summary>
 public class ObjectBehaviourTests : LessonTest
 {

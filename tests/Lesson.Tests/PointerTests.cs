@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8: InputManager casts the mouse into the scene and hands clicks, holds, drags and hovers to the
+/// InputManager casts the mouse into the scene and hands clicks, holds, drags and hovers to the
 /// listeners of the collider hit.
 /// </summary>
 public class PointerTests : LessonTest

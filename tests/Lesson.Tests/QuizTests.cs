@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 6: a quiz step asks the questions of its exam, counts the answers and ends with a summary that offers a
+/// A quiz step asks the questions of its exam, counts the answers and ends with a summary that offers a
 /// review of the content and a continue.
 /// </summary>
 public class QuizTests : LessonTest

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 19: the application's name comes from the bundled Config/AppConfig.
+/// The application's name comes from the bundled Config/AppConfig.
 /// </summary>
 public class SettingsTests : LessonTest
 {

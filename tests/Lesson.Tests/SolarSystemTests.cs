@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: the solar system moves, spins, scales and traces its planets, led by its sliders and planet toggles.
+/// The solar system moves, spins, scales and traces its planets, led by its sliders and planet toggles.
 /// </summary>
 public class SolarSystemTests : LessonTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 2: the step actions change the scene's objects when their step is entered and undo it when it is left.
+/// The step actions change the scene's objects when their step is entered and undo it when it is left.
 /// </summary>
 public class StepActionsTests : LessonTest
 {

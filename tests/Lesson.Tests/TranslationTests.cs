@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 5: translated texts, bundled and external, and the language chosen in the settings menu.
+/// Translated texts, bundled and external, and the language chosen in the settings menu.
 /// </summary>
 public class TranslationTests : LessonTest
 {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 10: the tutor plays its states (clips, subtitles, language), is muted by a click and follows the viewpoint.
+/// The tutor plays its states (clips, subtitles, language), is muted by a click and follows the viewpoint.
 /// </summary>
 public class TutorTests : LessonTest
 {

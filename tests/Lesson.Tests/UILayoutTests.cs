@@ -4,7 +4,7 @@ using UnityEngine.XR;
 using Xunit;
 
 /// <summary>
-/// Job 15: the canvases, and the layout helpers that size panel content, grids and the camera's view.
+/// The canvases, and the layout helpers that size panel content, grids and the camera's view.
 /// </summary>
 public class UILayoutTests : LessonTest
 {

@@ -5,7 +5,7 @@ using Valve.VR;
 using Xunit;
 
 /// <summary>
-/// Job 16: the headset named by XRSettings picks the rig, and its controllers drive InputManager's rays.
+/// The headset named by XRSettings picks the rig, and its controllers drive InputManager's rays.
 /// </summary>
 public class VRInputTests : LessonTest
 {
