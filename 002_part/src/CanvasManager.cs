@@ -72,7 +72,7 @@ public class CanvasManager : MonoBehaviour
 		cameraCanvasGO = GameObject.Find("CameraCanvas");
 		if (cameraCanvasGO == null)
 		{
-			cameraCanvasGO = (GameObject)Instantiate(cameraCanvasPrefab);
+			cameraCanvasGO = Instantiate(cameraCanvasPrefab);
 			cameraCanvasGO.name = "CameraCanvas";
 		}
 		// The camera canvas may sit on a child, so children are searched too; the other two expect
@@ -86,7 +86,7 @@ public class CanvasManager : MonoBehaviour
 		overlayCanvasGO = GameObject.Find("OverlayCanvas");
 		if (overlayCanvasGO == null)
 		{
-			overlayCanvasGO = (GameObject)Instantiate(overlayCanvasPrefab);
+			overlayCanvasGO = Instantiate(overlayCanvasPrefab);
 			overlayCanvasGO.name = "OverlayCanvas";
 		}
 		overlayCanvas = (Canvas)overlayCanvasGO.GetComponent<Canvas>();
@@ -98,7 +98,7 @@ public class CanvasManager : MonoBehaviour
 		worldCanvasGO = GameObject.Find("WorldCanvas");
 		if (worldCanvasGO == null)
 		{
-			worldCanvasGO = (GameObject)Instantiate(worldCanvasPrefab);
+			worldCanvasGO = Instantiate(worldCanvasPrefab);
 			worldCanvasGO.name = "WorldCanvas";
 		}
 		worldCanvas = (Canvas)worldCanvasGO.GetComponent<Canvas>();
@@ -114,7 +114,7 @@ public class CanvasManager : MonoBehaviour
 			eventSystem = GameObject.Find("EventSystem");
 			if (eventSystem == null)
 			{
-				eventSystem = (GameObject)Instantiate(eventSystemPrefab);
+				eventSystem = Instantiate(eventSystemPrefab);
 				eventSystem.name = "EventSystem";
 			}
 		}

@@ -126,7 +126,7 @@ public class MainCameraManager : MonoBehaviour
             DoSelectViewpoint(initialViewpoint, true);
         }
 
-		GameObject visfbCanv = (GameObject) Instantiate(Resources.Load<GameObject>("Style-default/CameraVisualFeedbackCanvas"));
+		GameObject visfbCanv = Instantiate(Resources.Load<GameObject>("Style-default/CameraVisualFeedbackCanvas"));
 		visfbCanv.name = "CameraVisualFeedbackCanvas";
 		visfbCanv.GetComponent<Canvas>().worldCamera = feedbackCam;
 
@@ -143,7 +143,7 @@ public class MainCameraManager : MonoBehaviour
 			}
 		}
 
-		GameObject focusFeedbackGO = (GameObject) Instantiate(Resources.Load<GameObject>("Style-default/CameraFocusFeedback"));
+		GameObject focusFeedbackGO = Instantiate(Resources.Load<GameObject>("Style-default/CameraFocusFeedback"));
 		focusFeedbackGO.name = "CameraFocusFeedback";
 		focusFeedbackGO.SetActive (false);
 
