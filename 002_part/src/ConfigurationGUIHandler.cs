@@ -28,14 +28,14 @@ public class ConfigurationGUIHandler : MonoBehaviour
 				if(GlobalSettings.languageIndex == (int)languageIndex.portuguese)
 					child.GetComponent<Toggle>().isOn = true;
 				else
-					child.GetComponent<Toggle>().onValueChanged.AddListener(deltaSprite => SetConfirmLanguagePopup((int)languageIndex.portuguese, deltaSprite));
+					child.GetComponent<Toggle>().onValueChanged.AddListener(isOn => SetConfirmLanguagePopup((int)languageIndex.portuguese, isOn));
 			}
 			else if(child.name == "EnglishToggle")
 			{
 				if(GlobalSettings.languageIndex == (int)languageIndex.english)
 					child.GetComponent<Toggle>().isOn = true;
 				else
-					child.GetComponent<Toggle>().onValueChanged.AddListener(deltaSprite => SetConfirmLanguagePopup((int)languageIndex.english, deltaSprite));
+					child.GetComponent<Toggle>().onValueChanged.AddListener(isOn => SetConfirmLanguagePopup((int)languageIndex.english, isOn));
 			}
 			else if(child.name == "PopupConfirmLanguageChange")
 			{
