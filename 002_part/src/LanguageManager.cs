@@ -49,7 +49,7 @@ public class LanguageManager
     /// The order must match GlobalSettings.languageIndex and cultureNames, and the names must equal
     /// the XML "type" values, since GetMessage looks texts up by enum name.
     /// </summary>
-    private enum LanguageBypass
+    private enum LanguageType
         {
             EN = 0,
             PT = 1,
@@ -59,7 +59,7 @@ public class LanguageManager
 
     static CultureInfo currentCulture = CultureInfo.InvariantCulture;
     /// <summary>
-    /// Index-aligned with LanguageBypass: index 1 is PT and is shown with the pt-BR culture.
+    /// Index-aligned with LanguageType: index 1 is PT and is shown with the pt-BR culture.
     /// </summary>
     static string[] cultureNames = { "en", "pt-BR", "es", "pt-PT" };
 
@@ -288,7 +288,7 @@ public class LanguageManager
             // Turns the saved index into the XML type name, e.g. 3 gives "PT_PT". An index outside
             // 0–3 becomes its number as text, matches no type and falls back to the default
             // message.
-            string lang = ((LanguageBypass)GlobalSettings.languageIndex).ToString();
+            string lang = ((LanguageType)GlobalSettings.languageIndex).ToString();
 
             if (files[fileId].messages[messageId].messageByLang.ContainsKey(lang))
             {
